@@ -1,0 +1,11 @@
+namespace CellNameSpace
+{
+    public static class Program
+    {
+        public static void Main()
+        {
+            using (var game = new Main())
+                game.Run();
+        }
+    }
+}
