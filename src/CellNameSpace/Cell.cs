@@ -2,10 +2,8 @@ using System;
 using Microsoft.Xna.Framework;
 using FarseerGames.FarseerPhysics.Collisions;
 using FarseerGames.FarseerPhysics.Dynamics;
-using NORTALOR.SOUND;
 using NORTALOR.RENDERING_2D;
 using NORTALOR.MATH;
-using NORTALOR.PARTICLES;
 using System.Collections.Generic;
 using NORTALOR.CONTROLLERS;
 
@@ -147,7 +145,7 @@ namespace CellNameSpace
         }
 
         #endregion
-        public Cell(CellType in_Type, float in_Radius, Vector2 in_Pos, Vector2 in_Velocity, bool in_MustBeCollected)
+        public Cell(CellType in_Type, float in_Radius, Vector2 in_Pos, Vector2 in_Velocity, bool in_MustBeCollected = false)
         {
 
             //create a body
@@ -282,7 +280,7 @@ namespace CellNameSpace
 
             // A vitamin cell gives vitamins to whatever absorbs it. The HasVitamins setter ignores
             // this for Neg and Grav cells.
-            if (SmallCell.MyType == Cell.CellType.Vit)
+            if (SmallCell.MyType == CellType.Vit)
             {
                 BigCell.HasVitamins = true;
                 SmallCell.HasVitamins = true;
@@ -290,14 +288,14 @@ namespace CellNameSpace
             float MassToAdd=0;
             // Vitamins turn a Neg cell's normally harmful mass into gain. This branch has to be
             // checked before the mixed-polarity branch below.
-            if ((BigCell.HasVitamins && SmallCell.MyType == Cell.CellType.Neg))
+            if ((BigCell.HasVitamins && SmallCell.MyType == CellType.Neg))
             {
                 MassToAdd = oldMass1 - NewMass1;
             }
-            else if(SmallCell.MyType == Cell.CellType.Neg && BigCell.MyType != Cell.CellType.Neg ||
-                    SmallCell.MyType != Cell.CellType.Neg && BigCell.MyType == Cell.CellType.Neg)
+            else if(SmallCell.MyType == CellType.Neg && BigCell.MyType != CellType.Neg ||
+                    SmallCell.MyType != CellType.Neg && BigCell.MyType == CellType.Neg)
             {
-                if (SmallCell.MyType == Cell.CellType.Neg && BigCell.HasVitamins)
+                if (SmallCell.MyType == CellType.Neg && BigCell.HasVitamins)
                 {
                     MassToAdd = oldMass1 - NewMass1;
                 }
@@ -315,7 +313,7 @@ namespace CellNameSpace
             // radius of about 10. If the mass goes negative this gives NaN.
             float NewRadius = (float)System.Math.Sqrt(oldMass2 / System.Math.PI);
             
-            if (SmallCell.MyType == Cell.CellType.Player || BigCell.MyType == Cell.CellType.Player)
+            if (SmallCell.MyType == CellType.Player || BigCell.MyType == CellType.Player)
             {
                 Main.GET.DidSomethingMergeThisFrame = true;
             }

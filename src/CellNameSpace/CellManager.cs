@@ -1,18 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using InputHelper;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using FarseerGames.FarseerPhysics;
 using FarseerGames.FarseerPhysics.Collisions;
 using NORTALOR;
-using GameSessionManagement;
 using NORTALOR.RENDERING_2D;
-using FarseerGames.FarseerPhysics.Math;
 using FarseerGames.FarseerPhysics.Dynamics;
 using FarseerGames.FarseerPhysics.Factories;
-using NORTALOR.PARTICLES;
 using NORTALOR.MATH;
 namespace CellNameSpace
 {
@@ -88,7 +84,7 @@ namespace CellNameSpace
             int NegCellsAdded = 0;
             int VitCellsAdded = 0;
 
-            foreach (ManualCellSpawn Manual in in_Data.Manuals)
+            foreach (Cell Manual in in_Data.Manuals)
             {
                 // Manual spawns go in first with no overlap or bounds test. Random cells are then
                 // kept clear of them, and they do not count toward in_AttemptCount.

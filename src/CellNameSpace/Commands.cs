@@ -244,7 +244,16 @@ namespace CellNameSpace
 
         static public void Pause(IDebugCommandHost host, string command, IList<string> arguments)
         {
-            
+            if (Main.GET.GameplayState == GameMenuState.GAMEPLAY)
+            {
+                Main.GET.GameplayState = GameMenuState.PAUSED;
+                host.Echo("Game paused");
+            }
+            else if (Main.GET.GameplayState == GameMenuState.PAUSED)
+            {
+                Main.GET.Resume();
+                host.Echo("Game resumed");
+            }
         }
 
         /// <summary>

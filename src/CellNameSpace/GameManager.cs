@@ -1046,7 +1046,7 @@ namespace CellNameSpace
             else
                 LevelStartTextAlpha = PeldezaMath.SlowLerp(FadeIn, HintTime);
             // Alpha in 0..1 is scaled to a byte. For example, 0.5 gives 127.
-            Color TextColour = new Color(200, 230, 255, (byte)(255 * LevelStartTextAlpha));
+            Color TextColour = new Color(200, 230, 255, (int)(byte)(255 * LevelStartTextAlpha));
             #endregion
             #region render game specific hint text.
             switch (State)

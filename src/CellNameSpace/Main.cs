@@ -10,7 +10,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 using NORTALOR;
@@ -172,6 +171,8 @@ namespace CellNameSpace
             g_Camera2D.GET.Startup(graphics);
             g_ContentLoader.GET.Startup(Services);
             NortaLorManager.Startup(this);
+            debugSystem = DebugSystem.Initialize(this, "Fonts/Normal4");
+            Commands.Startup();
 
             //Set up menu screen here
             base.Initialize();
@@ -1316,7 +1317,7 @@ namespace CellNameSpace
 
             if (this.MainMenuFade == 0) return;
 
-            Color top = new Color(20, 40, 80, (byte)(MainMenuFade * 255));
+            Color top = new Color(20, 40, 80, (int)(byte)(MainMenuFade * 255));
 
             g_Camera2D.BeginHudRender(BlendState.Additive);
 

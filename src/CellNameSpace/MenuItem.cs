@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework.Graphics;
 using NORTALOR.CONTROLLERS;
 using NORTALOR.RENDERING_2D;
 using NORTALOR.MATH;
-using NORTALOR.PARTICLE_EMITTERS;
 
 namespace CellNameSpace
 {

@@ -4,9 +4,7 @@ using FarseerGames.FarseerPhysics;
 using FarseerGames.FarseerPhysics.Factories;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using NORTALOR.IO;
 using FarseerGames.FarseerPhysics.Dynamics;
-using NORTALOR.Display;
 using NORTALOR.MATH;
 
 namespace CellNameSpace

@@ -7,12 +7,8 @@ using CellNameSpace;
 
 using NORTALOR.CONTENT;
 using NORTALOR;
-using NORTALOR.INPUT;
-using NORTALOR.SOUND;
 using NORTALOR.MATH;
 using NORTALOR.RENDERING_2D;
-using NORTALOR.PARTICLE;
-using NORTALOR.SCREEN_SYSTEM;
 
 namespace CellNameSpace
 {

@@ -4,6 +4,7 @@ namespace FactGame2
     using System;
     using System.IO;
     using Microsoft.Xna.Framework.Storage;
+    using NORTALOR.OUTPUT;
 
     public class Progress
     {

@@ -52,6 +52,7 @@ namespace NORTALOR
 
         public static void Update(GameTime in_GameTime)
         {
+            Timer.Update(in_GameTime);
 			
 			if (g_Controller.GET.IsKeyDown(Keys.B)){ 
                 // The modulo wraps back to the first preset after the last one.

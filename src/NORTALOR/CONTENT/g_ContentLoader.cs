@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
-using NORTALOR.g_INTER;
 using NORTALOR.OUTPUT;
 
 namespace NORTALOR.CONTENT

@@ -42,3 +42,36 @@ namespace NORTALOR.CONTROLLERS
         MAX_MOUSEBUTTONS
     };
 }
+namespace NORTALOR.CONTROLLERS
+{
+    /// <summary>
+    /// The pad's inputs as g_Controller tests them; the stick directions act as buttons.
+    /// </summary>
+    public enum Button
+    {
+        A,
+        B,
+        X,
+        Y,
+        LB,
+        RB,
+        LT,
+        RT,
+        DUP,
+        DDOWN,
+        DLEFT,
+        DRIGHT,
+        START,
+        BACK,
+        LTCLICK,
+        RTCLICK,
+        LTUP,
+        LTDOWN,
+        LTLEFT,
+        LTRIGHT,
+        RTUP,
+        RTDOWN,
+        RTLEFT,
+        RTRIGHT
+    };
+}

@@ -187,3 +187,16 @@ namespace NORTALOR.RENDERING_3D
         }
     }
 }
+
+namespace NORTALOR.RENDERING_3D
+{
+    /// <summary>
+    /// Which value of a ShaderParam is set on the effect.
+    /// </summary>
+    public enum ShaderParamType
+    {
+        FLOAT,
+        VECTOR2,
+        TEXTURE
+    }
+}

@@ -182,3 +182,18 @@ namespace NORTALOR.RENDERING_3D
         }
     }
 }
+
+namespace NORTALOR.RENDERING_3D
+{
+    /// <summary>
+    /// How g_Camera3D moves: flown by the sticks (with or without clipping), towards a
+    /// destination, or chasing a target.
+    /// </summary>
+    public enum CameraMode
+    {
+        FlyCameraNoClip,
+        FlyCamera,
+        DestinationCamera,
+        ChaseCameraNoClip
+    }
+}

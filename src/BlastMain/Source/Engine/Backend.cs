@@ -40,4 +40,22 @@ namespace BlastMain.Source.Engine
             }
         }
     }
+
+    public static class StringExtensions
+    {
+        /// <summary>
+        /// Adds the string's lines to the list, split as StreamReader.ReadLine splits them.
+        /// </summary>
+        public static void SplitLines(this string in_Data, List<string> in_Lines)
+        {
+            using (var reader = new System.IO.StringReader(in_Data))
+            {
+                string line;
+                while ((line = reader.ReadLine()) != null)
+                {
+                    in_Lines.Add(line);
+                }
+            }
+        }
+    }
 }

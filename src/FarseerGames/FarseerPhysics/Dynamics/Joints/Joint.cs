@@ -1,0 +1,6 @@
+namespace FarseerGames.FarseerPhysics.Dynamics.Joints
+{
+    public class Joint
+    {
+    }
+}
