@@ -3320,9 +3320,7 @@ namespace CellNameSpace
             result.Add("Best Growth Level", GameManager.GET.PlayerProgress.BesPos.ToString());
             result.Add("Best Virus Level", GameManager.GET.PlayerProgress.BesViral.ToString());
             result.Add("Best Gravity Level", GameManager.GET.PlayerProgress.BestGrav.ToString());
-            // Started minus now is measured from process start, so the duration comes out
-            // negative.
-            result.Add("Time Played", (Started - DateTime.Now).ToString());
+            result.Add("Time Played", (DateTime.Now - Started).ToString());
             result.Add("Did Attempt Buy", DIDBUY.ToString());
             result.Add("Is trial", g_Constants.GetIsTrial.ToString());
             result.Add("TimesWebsite", TimesWebsite.ToString());
@@ -3346,7 +3344,7 @@ namespace CellNameSpace
             result.Add("Best Growth Level", GameManager.GET.PlayerProgress.BesPos.ToString());
             result.Add("Best Virus Level", GameManager.GET.PlayerProgress.BesViral.ToString());
             result.Add("Best Gravity Level", GameManager.GET.PlayerProgress.BestGrav.ToString());
-            result.Add("Time Played", (Started - DateTime.Now).ToString());
+            result.Add("Time Played", (DateTime.Now - Started).ToString());
             result.Add("Did Attempt Buy", DIDBUY.ToString());
             result.Add("Is trial", g_Constants.GetIsTrial.ToString());
             result.Add("TimesWebsite", TimesWebsite.ToString());

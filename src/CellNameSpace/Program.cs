@@ -5,7 +5,10 @@ namespace CellNameSpace
         public static void Main()
         {
             using (var game = new Main())
+            {
+                game.Components.Add(new SdlVirtualPad.VirtualGamePad(game));
                 game.Run();
+            }
         }
     }
 }

@@ -25,14 +25,18 @@ namespace PerformanceUtility.GameDebugTools
         public FpsCounter FpsCounter { get; private set; }
         public TimeRuler TimeRuler { get; private set; }
 
+        private Game game;
+
         /// <summary>
-        /// Adds the three overlays to the game's components; later calls return the same system.
+        /// Adds the three overlays to the game's components; later calls for the same game return
+        /// the same system.
         /// </summary>
         public static DebugSystem Initialize(Game game, string debugFont)
         {
-            if (instance != null) return instance;
+            if (instance != null && instance.game == game) return instance;
 
             instance = new DebugSystem();
+            instance.game = game;
             instance.DebugCommandUI = new DebugCommandUI(game, debugFont);
             instance.FpsCounter = new FpsCounter(game, debugFont);
             instance.TimeRuler = new TimeRuler(game, debugFont);
