@@ -15,18 +15,17 @@ namespace EasyStorage
 
     public static class EasyStorageSettings
     {
-        public static Language[] SupportedLanguages { get; private set; }
-
+        /// <summary>
+        /// This replacement shows no prompts, so it has no text to translate.
+        /// </summary>
         public static void SetSupportedLanguages(params Language[] languages)
         {
-            SupportedLanguages = languages;
         }
     }
 
     public enum SaveDeviceEventResponse
     {
         Nothing,
-        Prompt,
         Force
     }
 
