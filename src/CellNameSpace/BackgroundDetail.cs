@@ -5,11 +5,11 @@ namespace CellNameSpace
 {
     /// <summary>
     /// A piece of the playfield's background. It fades in over the first half of its lifespan and
-    /// out over the second, then stays unseen: nothing returns it to the pool.
+    /// out over the second, then stays unseen: nothing returns it to the pool. PlayfieldRender draws
+    /// every type with the same sprite.
     /// </summary>
     public class BackgroundDetail
     {
-        public BackgroundDetailType DetailType;
         public Vector2 Position;
         public float Scale;
         public float Rotation;
@@ -20,7 +20,6 @@ namespace CellNameSpace
 
         public void Reset(BackgroundDetailType in_Type, Vector2 in_Position, float in_Lifespan)
         {
-            DetailType = in_Type;
             Position = in_Position;
             LifeSpan = 0f;
             HalfLifespan = in_Lifespan / 2f;

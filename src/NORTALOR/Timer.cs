@@ -29,19 +29,15 @@ namespace NORTALOR
 
         public static void Update(GameTime in_GameTime)
         {
-            // Due timers are taken off first, so an action may create new timers.
-            List<Timer> due = null;
-            for (int i = Waiting.Count - 1; i >= 0; i--)
+            if (Waiting.Count == 0) return;
+
+            foreach (Timer timer in Waiting)
             {
-                Waiting[i].SecondsLeft -= in_GameTime.GetElapsedSeconds();
-                if (Waiting[i].SecondsLeft <= 0)
-                {
-                    if (due == null) due = new List<Timer>();
-                    due.Insert(0, Waiting[i]);
-                    Waiting.RemoveAt(i);
-                }
+                timer.SecondsLeft -= in_GameTime.GetElapsedSeconds();
             }
-            if (due == null) return;
+            // Due timers are taken off before they run, so an action may create new timers.
+            List<Timer> due = Waiting.FindAll(timer => timer.SecondsLeft <= 0);
+            Waiting.RemoveAll(timer => timer.SecondsLeft <= 0);
             foreach (Timer timer in due)
             {
                 timer.ToRun();

@@ -6,21 +6,13 @@ namespace BloomPostprocess
 {
     public class BloomSettings
     {
-        public float BaseSaturation;
-
-        public BloomSettings(float baseSaturation)
-        {
-            BaseSaturation = baseSaturation;
-        }
+        public float BaseSaturation = 1;
 
         public static BloomSettings[] PresetSettings =
         {
-            new BloomSettings(1),
-            new BloomSettings(1),
-            new BloomSettings(0.5f),
-            new BloomSettings(1),
-            new BloomSettings(1),
-            new BloomSettings(1),
+            new BloomSettings(),
+            new BloomSettings(),
+            new BloomSettings(),
         };
     }
 

@@ -57,8 +57,11 @@ namespace EasyStorage
     {
         public StorageDevice storageDevice { get; private set; }
 
+        // Never raised: the one device is chosen at once and cannot be unplugged.
+#pragma warning disable CS0067
         public event EventHandler<SaveDeviceEventArgs> DeviceSelectorCanceled;
         public event EventHandler<SaveDeviceEventArgs> DeviceDisconnected;
+#pragma warning restore CS0067
         public event LoadCompletedEventHandler LoadCompleted;
         public event SaveCompletedEventHandler SaveCompleted;
 

@@ -19,31 +19,23 @@ namespace PerformanceUtility.GameDebugTools
 
     public class DebugSystem
     {
-        private static DebugSystem instance;
-
         public DebugCommandUI DebugCommandUI { get; private set; }
         public FpsCounter FpsCounter { get; private set; }
         public TimeRuler TimeRuler { get; private set; }
 
-        private Game game;
-
         /// <summary>
-        /// Adds the three overlays to the game's components; later calls for the same game return
-        /// the same system.
+        /// Adds the three overlays to the game's components.
         /// </summary>
         public static DebugSystem Initialize(Game game, string debugFont)
         {
-            if (instance != null && instance.game == game) return instance;
-
-            instance = new DebugSystem();
-            instance.game = game;
-            instance.DebugCommandUI = new DebugCommandUI(game, debugFont);
-            instance.FpsCounter = new FpsCounter(game, debugFont);
-            instance.TimeRuler = new TimeRuler(game, debugFont);
-            game.Components.Add(instance.DebugCommandUI);
-            game.Components.Add(instance.FpsCounter);
-            game.Components.Add(instance.TimeRuler);
-            return instance;
+            DebugSystem system = new DebugSystem();
+            system.DebugCommandUI = new DebugCommandUI(game, debugFont);
+            system.FpsCounter = new FpsCounter(game, debugFont);
+            system.TimeRuler = new TimeRuler(game, debugFont);
+            game.Components.Add(system.DebugCommandUI);
+            game.Components.Add(system.FpsCounter);
+            game.Components.Add(system.TimeRuler);
+            return system;
         }
     }
 
@@ -55,7 +47,6 @@ namespace PerformanceUtility.GameDebugTools
         protected const float TextScale = 0.4f;
 
         private readonly string fontName;
-        private ContentManager content;
         protected SpriteBatch SpriteBatch;
         protected SpriteFont Font;
         protected Texture2D White;
@@ -68,8 +59,7 @@ namespace PerformanceUtility.GameDebugTools
 
         protected override void LoadContent()
         {
-            content = new ContentManager(Game.Services, "Content");
-            Font = content.Load<SpriteFont>(fontName);
+            Font = new ContentManager(Game.Services, "Content").Load<SpriteFont>(fontName);
             SpriteBatch = new SpriteBatch(GraphicsDevice);
             White = new Texture2D(GraphicsDevice, 1, 1);
             White.SetData(new[] { Color.White });

@@ -103,7 +103,7 @@ namespace SdlVirtualPad
         /// </summary>
         private static short Trigger(Buttons down, Buttons trigger)
         {
-            return (down & trigger) != 0 ? short.MaxValue : short.MinValue;
+            return (down & trigger) != 0 ? AxisMax : short.MinValue;
         }
 
         protected override void Dispose(bool disposing)

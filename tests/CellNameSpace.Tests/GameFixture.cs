@@ -163,14 +163,6 @@ namespace CellNameSpace.Tests
             return condition();
         }
 
-        /// <summary>
-        /// Steps for a while of game time, for what the game times by the clock.
-        /// </summary>
-        public void StepFor(double seconds)
-        {
-            StepUntil(() => false, seconds);
-        }
-
         [StructLayout(LayoutKind.Explicit, Size = 56)]
         private struct SdlKeyboardEvent
         {

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using FactGame2;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -101,13 +102,13 @@ namespace CellNameSpace.Tests
         public void HoldingBackRestartsTheLevel()
         {
             game.Play(main => main.PlayInfection1());
-            CellManager.GET.PlayerCell.Bod.Position = new Microsoft.Xna.Framework.Vector2(300, 300);
+            CellManager.GET.PlayerCell.Bod.Position = new Vector2(300, 300);
 
             game.Pad.Held = Buttons.Back;
             Assert.True(game.StepUntil(() => GameManager.GET.HintTime < GameManager.FadeGone));
             game.Pad.Held = 0;
 
-            Assert.Equal(Microsoft.Xna.Framework.Vector2.Zero, CellManager.GET.PlayerCell.Bod.Position);
+            Assert.Equal(Vector2.Zero, CellManager.GET.PlayerCell.Bod.Position);
             Assert.Equal(GameMenuState.GAMEPLAY, game.Game.GameplayState);
         }
 

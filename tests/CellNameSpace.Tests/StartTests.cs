@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.IO;
 using FactGame2;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;

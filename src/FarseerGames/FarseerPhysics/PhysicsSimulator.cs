@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using FarseerGames.FarseerPhysics.Collisions;
+using FarseerGames.FarseerPhysics.Dynamics;
 using FarseerGames.FarseerPhysics.Dynamics.Joints;
 using FarseerGames.FarseerPhysics.Dynamics.Springs;
 using FarseerGames.FarseerPhysics.Interfaces;
@@ -23,13 +26,6 @@ namespace FarseerGames.FarseerPhysics
         DistanceSquared,
         Linear
     }
-}
-
-namespace FarseerGames.FarseerPhysics
-{
-    using System;
-    using System.Collections.Generic;
-    using FarseerGames.FarseerPhysics.Dynamics;
 
     /// <summary>
     /// Moves the added bodies, then hands each pair of added geoms whose boxes overlap to

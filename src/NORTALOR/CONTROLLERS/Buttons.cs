@@ -41,9 +41,7 @@ namespace NORTALOR.CONTROLLERS
         XBUTTON2,
         MAX_MOUSEBUTTONS
     };
-}
-namespace NORTALOR.CONTROLLERS
-{
+
     /// <summary>
     /// The pad's inputs as g_Controller tests them; the stick directions act as buttons.
     /// </summary>

@@ -8,11 +8,10 @@ namespace NORTALOR.OUTPUT
     public static class Log
     {
         /// <summary>
-        /// Standard output needs no setup; this marks where the log starts.
+        /// Standard output needs no setup.
         /// </summary>
         public static void Initialize()
         {
-            Write("--- " + DateTime.Now.ToString("u") + " ---");
         }
 
         public static void Write(string in_Line)

@@ -186,10 +186,7 @@ namespace NORTALOR.RENDERING_3D
             Type = ShaderParamType.TEXTURE;
         }
     }
-}
 
-namespace NORTALOR.RENDERING_3D
-{
     /// <summary>
     /// Which value of a ShaderParam is set on the effect.
     /// </summary>

@@ -181,10 +181,7 @@ namespace NORTALOR.RENDERING_3D
             UpdateTransform();	
         }
     }
-}
 
-namespace NORTALOR.RENDERING_3D
-{
     /// <summary>
     /// How g_Camera3D moves: flown by the sticks (with or without clipping), towards a
     /// destination, or chasing a target.

@@ -13,10 +13,7 @@ namespace FarseerGames.FarseerPhysics.Dynamics
     public delegate bool FixedJointDelegate(Joint sender, Body body);
     public delegate bool SpringDelegate(Spring sender, Body body1, Body body2);
     public delegate bool JointDelegate(Joint sender, Body body1, Body body2);
-}
 
-namespace FarseerGames.FarseerPhysics.Dynamics
-{
     /// <summary>
     /// A point mass moved by the simulator: forces applied during a step change its velocity at
     /// the next Update and are then cleared.
