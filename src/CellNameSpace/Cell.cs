@@ -421,6 +421,7 @@ namespace CellNameSpace
             else if (in_CellType == CellType.Grav)
             {
                 CellColor = Color.DarkOliveGreen;
+                HasAnimation = false;
             }
         }
         public void Update(GameTime in_GameTime)
@@ -499,9 +500,9 @@ namespace CellNameSpace
                                 // recoil and the mass loss below still happen.
                                 if (NewRadius > 1.5f)
                                 {
-                                    CellManager.GET.AddCell(CellType.Pos, NewRadius, Bod.position + PeldezaMath.RadianGetOffset(Angle, Radius + NewRadius + 10), PeldezaMath.RadianGetOffset(Angle, NewMass * 0.062f * .08f / Main.GET.TimeScale) + Bod.LinearVelocity, false);
+                                    CellManager.GET.AddCell(CellType.Pos, NewRadius, Bod.position + PeldezaMath.RadianGetOffset(Angle, Radius + NewRadius + 10), PeldezaMath.RadianGetOffset(Angle, NewMass * 0.062f * .08f) + Bod.LinearVelocity, false);
                                 }
-                                Vector2 Force = -PeldezaMath.RadianGetOffset(Angle, NewMass * 0.062f * 0.08f) / Main.GET.TimeScale;
+                                Vector2 Force = -PeldezaMath.RadianGetOffset(Angle, NewMass * 0.062f * 0.08f);
 
                                 AddAIForce(Force);
 

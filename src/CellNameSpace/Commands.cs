@@ -230,14 +230,14 @@ namespace CellNameSpace
             }
             else if (arguments.Count == 3)
             {
-                // With three arguments the class name is resolved but the field is still looked up
-                // and set on Main, so the first argument does not change which field is written.
+                // With three arguments the field is looked up on the named class and set on that
+                // class's GET instance.
                 Type t = Type.GetType("CellNameSpace." + arguments[0]);
-                System.Reflection.FieldInfo info = typeof(Main).GetField(arguments[1]);
+                System.Reflection.FieldInfo info = t.GetField(arguments[1]);
                 if (info != null)
                 {
 
-                    info.SetValue(Main.GET, float.Parse(arguments[2], CultureInfo.InvariantCulture));
+                    info.SetValue(t.GetField("GET").GetValue(null), float.Parse(arguments[2], CultureInfo.InvariantCulture));
                 }
             }
         }

@@ -966,11 +966,6 @@ namespace CellNameSpace
                 GravButtons[LevelSelectINDEX].DoOnClick();
             }
 
-            if (g_Controller.GET.IsButtonDown(Button.BACK))
-            {
-                GameplayState = GameMenuState.MAIN;
-            }
-
             for (int i = 0; i < 15; i++)
             {
                 GravButtons[i].Update(in_GameTime);
@@ -990,11 +985,6 @@ namespace CellNameSpace
             if (g_Controller.GET.IsButtonDown(Button.A))
             {
                 GrowthButtons[LevelSelectINDEX].DoOnClick();
-            }
-
-            if (g_Controller.GET.IsButtonDown(Button.BACK))
-            {
-                GameplayState = GameMenuState.MAIN;
             }
 
             for (int i = 0; i < 15; i++)
@@ -1017,11 +1007,6 @@ namespace CellNameSpace
             if (g_Controller.GET.IsButtonDown(Button.A))
             {
                 ViralButtons[LevelSelectINDEX].DoOnClick();
-            }
-
-            if (g_Controller.GET.IsButtonDown(Button.BACK))
-            {
-                GameplayState = GameMenuState.MAIN;
             }
 
             for (int i = 0; i < 15; i++)
@@ -1242,10 +1227,6 @@ namespace CellNameSpace
             {
                 AboutButton.Update(in_GameTime);
             }
-
-
-            if (g_Controller.GET.IsButtonDown(Button.BACK))
-                this.Exit();
         }
         #endregion
 
@@ -1356,7 +1337,7 @@ namespace CellNameSpace
                 else
                 {
                     g_Camera2D.RenderSprite(SelectHighlight, AboutButton.Pos,
-                        BuyButton.Scale / selectScaleThingy, 0, hightlightColor);
+                        AboutButton.Scale / selectScaleThingy, 0, hightlightColor);
                     ParticleManager.GET.AddParticle(ParticleType.GoldGlitter, AboutButton.Pos + PeldezaMath.RandomVector(-12.5f, 12.5f),
                         PeldezaMath.RandomVector(-2, 2), intensity);
                 }
@@ -1435,7 +1416,7 @@ namespace CellNameSpace
                 PeldezaMath.TweenTowards(ref this.OtherGamesFade, 0, 4f * in_GameTime.GetElapsedSeconds());
 
             if (this.OtherGamesFade == 0) return;
-            PeldezaMath.CapValue(ref this.HelpFade);
+            PeldezaMath.CapValue(ref this.OtherGamesFade);
 
             g_Camera2D.BeginHudRender(BlendState.NonPremultiplied);
             g_Camera2D.RenderSpriteRect(OtherGamesBackplate, this.FullScreenRect, 0f, new Color(1f, 1f, 1f, this.OtherGamesFade));
@@ -3038,7 +3019,7 @@ namespace CellNameSpace
         public void PlayStartLevelNoise()
         {
             // The level start sound plays at half volume and half pitch up.
-            SoundLevelStart.Play(.5f, 0f, .5f);
+            SoundLevelStart.Play(.5f, .5f, 0f);
         }
         #endregion
 

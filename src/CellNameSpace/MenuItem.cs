@@ -57,7 +57,7 @@ namespace CellNameSpace
              IsDrifting = true;
              Direction = PeldezaMath.RandomVector(-0.1f, 0.1f);
              WantedDrift = PeldezaMath.RandomVector(-0.1f, 0.1f);
-             Position = Position + PeldezaMath.RandomVector(-MaxDriftDist, MaxDriftDist);
+             Pos = Position + PeldezaMath.RandomVector(-MaxDriftDist, MaxDriftDist);
 
              Vector3 rand = Vector3.Lerp(Color1, Color2, PeldezaMath.RandomFloat(0, 1));
              RenderColor = new Color(rand);
@@ -93,9 +93,9 @@ namespace CellNameSpace
             }
             else if (Vector2.Distance(InitialPos, Pos) > MaxDriftDist)
             {
-                // Still beyond 3 units while returning: switch back to drifting, so the next
-                // update recomputes the drift.
-                IsDrifting = true;
+                // Still beyond 3 units while returning: recompute the drift toward home from the
+                // current spot and keep returning.
+                WantedDrift = PeldezaMath.RadianGetOffset(PeldezaMath.AngleRadianReleventTo(Pos, InitialPos) - MathHelper.PiOver2, 0.1f);
             }
 
             if (Direction != WantedDrift * 5)

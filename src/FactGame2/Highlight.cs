@@ -114,7 +114,7 @@ namespace FactGame2
                             // The same random angle sets both placement and rotation, so the
                             // sprite stays aligned with its spot on the circle.
                             Rot = PeldezaMath.RandomFloat(0.0f, 6.0f);
-                            Pos = PeldezaMath.DegreeGetOffset(Rot, 2048);
+                            Pos = PeldezaMath.RadianGetOffset(Rot, 2048);
                             break;
                         }
 

@@ -90,19 +90,23 @@ namespace NORTALOR
             if (in_Format == PictureFormat.JPEG)
             {
                 String FinalPath = System.IO.Path.Combine(FilePath, "Screenshot " + NewFileName + ".jpg");
-                FileStream file = new FileStream(FinalPath, FileMode.Create);
-                in_Target.SaveAsJpeg(file, in_Target.Width, in_Target.Height);
-                file.Flush();
-                file.Close();
+                using (FileStream file = new FileStream(FinalPath, FileMode.Create))
+                {
+                    in_Target.SaveAsJpeg(file, in_Target.Width, in_Target.Height);
+                    file.Flush();
+                    file.Close();
+                }
             }
             else
             {
                 // Every format other than JPEG is saved as PNG.
                 String FinalPath = System.IO.Path.Combine(FilePath, "Screenshot " + NewFileName + ".png");
-                FileStream file = new FileStream(FinalPath, FileMode.Create);
-                in_Target.SaveAsPng(file, in_Target.Width, in_Target.Height);
-                file.Flush();
-                file.Close();
+                using (FileStream file = new FileStream(FinalPath, FileMode.Create))
+                {
+                    in_Target.SaveAsPng(file, in_Target.Width, in_Target.Height);
+                    file.Flush();
+                    file.Close();
+                }
             }
         }
 

@@ -24,7 +24,7 @@ namespace TouchThumbsticks
 		private static int rightId = -1;
 
 		private static Vector2 StaticLeftCenter = new Vector2( 90,270);
-		private static Vector2 StaticRightCenter = new Vector2(5100,2700);
+		private static Vector2 StaticRightCenter = new Vector2(710,270);
 
 		/// <summary>
 		/// Marks a stick that no finger holds. The stick getters compare the center against it and
@@ -143,7 +143,7 @@ namespace TouchThumbsticks
 					return Vector2.Zero;
 				}
 
-				float maxDist = LeftThumbstickDistance;
+				float maxDist = RightThumbstickDistance;
 				Vector2 k = (rightPosition - RightThumbstickCenter) / maxDist;
 
 				k = SmoothAndRepairInput(k);
@@ -335,7 +335,7 @@ namespace TouchThumbsticks
 			}
 			if (!IgnoreRightHold)
 			{
-				if (Vector2.Distance(in_RightTouch.Value.Position, RightThumbstickCenter) > LeftThumbstickDistance)
+				if (Vector2.Distance(in_RightTouch.Value.Position, RightThumbstickCenter) > RightThumbstickDistance)
 				{
 					return false;
 				}

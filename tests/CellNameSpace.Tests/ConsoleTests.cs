@@ -38,6 +38,8 @@ namespace CellNameSpace.Tests
             Run("move 10 20");
             Assert.Equal(new Vector2(10, 20), CellManager.GET.PlayerCell.Bod.Position);
 
+            Run("change CellManager PlayerCellRotation 2");
+            Assert.Equal(2f, CellManager.GET.PlayerCellRotation);
             Assert.Contains("Expected format", Run("change maxzoom"));
             Assert.Contains("Unknown command: jump", Run("jump"));
 

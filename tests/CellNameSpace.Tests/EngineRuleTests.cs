@@ -1,8 +1,10 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Input.Touch;
 using NORTALOR;
 using NORTALOR.CONTROLLERS;
 using NORTALOR.MATH;
+using TouchThumbsticks;
 using Xunit;
 
 namespace CellNameSpace.Tests
@@ -21,7 +23,7 @@ namespace CellNameSpace.Tests
         }
 
         [Fact]
-        public void PadButtonsAreDownHeldAndReleasedByTheirLastTwoStates()
+        public void PadButtonsAndSticksAreReadFromTheirLastTwoStates()
         {
             History<GamePadState> gameStates = g_Controller.GET.GamePadStates;
             var states = new History<GamePadState>(g_Constants.MaxGamepadStates);
@@ -46,6 +48,16 @@ namespace CellNameSpace.Tests
                 Assert.True(g_Controller.GET.IsButtonReleased(Button.LTDOWN));
                 Assert.False(g_Controller.GET.IsButtonHeld(Button.A));
 
+                // Sticks held steady read as themselves: the average of the two states.
+                var sticks = new GamePadState(new GamePadThumbSticks(new Vector2(0.5f, 0.25f), new Vector2(0.25f, 0.5f)),
+                    new GamePadTriggers(), new GamePadButtons(0), new GamePadDPad());
+                states.push(sticks);
+                states.push(sticks);
+                Assert.Equal(new Vector2(0.5f, -0.25f), g_Controller.GET.LeftThumbStickReverseY());
+                Assert.Equal(new Vector2(2.5f, -5), g_Controller.GET.RightThumbStickReverseY(10));
+                Assert.Equal(new Vector2(-0.5f, 0.25f), g_Controller.GET.LeftThumbStickReverseX());
+                Assert.Equal(new Vector2(-2.5f, 5), g_Controller.GET.RightThumbStickReverseX(10));
+
                 // A pad that is not connected presses nothing.
                 states.push(new GamePadState());
                 Assert.False(g_Controller.GET.IsButtonReleased(Button.A));
@@ -56,6 +68,29 @@ namespace CellNameSpace.Tests
             {
                 g_Controller.GET.GamePadStates = gameStates;
             }
+        }
+
+        [Fact]
+        public void AnAngleAlongADirectedPathHasThatPathsSign()
+        {
+            Assert.Equal(-0.5, PeldezaMath.AngleBetween(1, 0.5, PeldezaMath.TangentialPath.Negative), 6);
+            Assert.Equal(PeldezaMath.Perigon - 0.5, PeldezaMath.AngleBetween(1, 0.5, PeldezaMath.TangentialPath.Positive), 6);
+        }
+
+        [Fact]
+        public void AFreshTouchOnTheRightHalfCanTakeTheFixedRightStick()
+        {
+            // The right half of the 800x480 phone screen the fixed sticks are laid out for.
+            bool engaged = false;
+            for (int x = 400; x < 800; x += 10)
+            {
+                for (int y = 0; y < 480; y += 10)
+                {
+                    TouchLocation? touch = new TouchLocation(1, TouchLocationState.Pressed, new Vector2(x, y));
+                    engaged |= VirtualThumbsticks.IsTouchingRightThumbstick(ref touch);
+                }
+            }
+            Assert.True(engaged);
         }
 
         [Fact]

@@ -27,6 +27,7 @@ namespace CellNameSpace.Tests
             public readonly SemaphoreSlim Go = new SemaphoreSlim(0);
             public readonly SemaphoreSlim Done = new SemaphoreSlim(0);
             public volatile bool Stop;
+            public volatile Action Work;
 
             public Gate(Game game) : base(game)
             {
@@ -36,6 +37,9 @@ namespace CellNameSpace.Tests
             public override void Update(GameTime gameTime)
             {
                 if (Stop) return;
+                Action work = Work;
+                Work = null;
+                if (work != null) work();
                 Done.Release();
                 Go.Wait();
                 if (Stop) Game.Exit();
@@ -148,6 +152,22 @@ namespace CellNameSpace.Tests
                 gate.Go.Release();
                 WaitFrame();
             }
+        }
+
+        /// <summary>
+        /// Runs the action on the game's thread, which holds the graphics device, during the next
+        /// frame's update.
+        /// </summary>
+        public void OnGameThread(Action action)
+        {
+            Exception error = null;
+            gate.Work = () =>
+            {
+                try { action(); }
+                catch (Exception e) { error = e; }
+            };
+            Step();
+            if (error != null) throw new Exception("On the game's thread", error);
         }
 
         /// <summary>

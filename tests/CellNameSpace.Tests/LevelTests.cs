@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using FactGame2;
@@ -55,6 +57,33 @@ namespace CellNameSpace.Tests
         }
 
         [Fact]
+        public void APooledCellRebuiltAsAGravityWellDropsItsAnimation()
+        {
+            game.Play(main => main.PlayGravity1());
+            Cell cell = CellManager.GET.GameCells.First(other => other.MyType == CellType.Pos);
+            CellManager.GET.RemoveCell(cell, false);
+            var pool = GameFixture.Field<List<Cell>>(CellManager.GET, "CellPool");
+            pool.Remove(cell);
+            pool.Insert(0, cell);
+
+            Assert.Same(cell, CellManager.GET.AddCell(CellType.Grav, 40, new Vector2(300, 300), Vector2.Zero));
+            // Render draws the gravity core only for a cell with no animation.
+            Assert.False(GameFixture.Field<bool>(cell, "HasAnimation"));
+        }
+
+        [Fact]
+        public void AHighlightOnACircularWallSitsWhereItPoints()
+        {
+            game.ToMainMenu();
+            var highlight = new Highlight();
+            highlight.Reset(BoundryType.Circular, true);
+
+            // Rotation 0 faces +Y, as the bottom wall's highlight does on a rectangular level.
+            Vector2 facing = new Vector2(-(float)Math.Sin(highlight.Rot), (float)Math.Cos(highlight.Rot));
+            Assert.True(Vector2.Distance(facing * 2048, highlight.Pos) < 1);
+        }
+
+        [Fact]
         public void FiringShrinksThePlayerAndSpawnsABlob()
         {
             game.Play(main => main.PlayInfection1());
@@ -67,6 +96,43 @@ namespace CellNameSpace.Tests
             Assert.True(player.Bod.Mass < mass * 0.97f);
             Assert.True(CellManager.GET.GameCells.Count > cells);
             Assert.Contains(CellManager.GET.GameCells, cell => cell.MyType == CellType.Pos && cell.GetEjectedByPlayer);
+        }
+
+        [Fact]
+        public void AVirusEjectsWithTheSameEffectUnderTimeWarp()
+        {
+            GameManager.GET.PlayerProgress.BesViral = 3;
+            game.Play(main => main.PlayInfection4());
+            Cell virus = CellManager.GET.GameCells.First(cell => cell.MyType == CellType.Vir);
+            Cell other = CellManager.GET.GameCells.First(cell => cell != virus && cell.Radius != virus.Radius && cell.Bod.Mass > virus.Bod.Mass * 0.12f);
+            virus.Bod.Position = other.Bod.Position + new Vector2(other.Radius + virus.Radius + 10, 0);
+            float mass = virus.Bod.Mass, radius = virus.Radius;
+
+            // The forces on the virus and on its blob, times the time scale: a physics step turns
+            // that into the change of speed.
+            Vector2[] Eject(float timeScale)
+            {
+                virus.Bod.Mass = mass;
+                virus.Radius = radius;
+                virus.Bod.ResetDynamics();
+                GameFixture.SetField(virus, "TimeTillAIMove", -1f);
+                game.Game.TimeScale = timeScale;
+                virus.Update(new GameTime());
+                Cell blob = CellManager.GET.GameCells.Last();
+                return new[] { virus.Bod, blob.Bod }.Select(body => GameFixture.Field<Vector2>(body, "force") * timeScale).ToArray();
+            }
+            try
+            {
+                Vector2[] normal = Eject(1);
+                Vector2[] warped = Eject(2);
+                Assert.NotEqual(Vector2.Zero, normal[0]);
+                Assert.Equal(normal[0].Length(), warped[0].Length(), 2);
+                Assert.Equal(normal[1].Length(), warped[1].Length(), 2);
+            }
+            finally
+            {
+                game.Game.TimeScale = 1;
+            }
         }
 
         [Fact]

@@ -34,7 +34,7 @@ namespace CellNameSpace.Tests
         }
 
         [Fact]
-        public void TheCursorWrapsOnTheGridAThenOpensALevelSelectAndBackQuits()
+        public void TheCursorWrapsOnTheGridAThenOpensALevelSelectAndBackHeldQuits()
         {
             MenuIndex = 0;
             game.Press(Buttons.LeftThumbstickDown);
@@ -56,7 +56,9 @@ namespace CellNameSpace.Tests
             Assert.Equal(GameMenuState.MAIN, StateAfter(Buttons.B));
 
             game.Press(Buttons.Back);
-            Assert.True(game.HasExited);
+            Assert.False(game.HasExited);
+            game.Pad.Held = Buttons.Back;
+            Assert.True(game.StepUntil(() => game.HasExited));
         }
 
         [Fact]

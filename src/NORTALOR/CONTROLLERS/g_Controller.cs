@@ -307,29 +307,29 @@ namespace NORTALOR.CONTROLLERS
         public Vector2 LeftThumbStickReverseY()
         {
             return new Vector2(
-                        GamePadStates[1].ThumbSticks.Left.X + (GamePadStates[0].ThumbSticks.Left.X) / 2.0f,
-                        (-GamePadStates[1].ThumbSticks.Left.Y + (-GamePadStates[0].ThumbSticks.Left.Y) / 2.0f));
+                        (GamePadStates[1].ThumbSticks.Left.X + GamePadStates[0].ThumbSticks.Left.X) / 2.0f,
+                        (-GamePadStates[1].ThumbSticks.Left.Y - GamePadStates[0].ThumbSticks.Left.Y) / 2.0f);
         }
 
         public Vector2 RightThumbStickReverseY()
         {
             return new Vector2(
-                        GamePadStates[1].ThumbSticks.Right.X + (GamePadStates[0].ThumbSticks.Right.X) / 2.0f,
-                        (-GamePadStates[1].ThumbSticks.Right.Y + (-GamePadStates[0].ThumbSticks.Right.Y) / 2.0f));
+                        (GamePadStates[1].ThumbSticks.Right.X + GamePadStates[0].ThumbSticks.Right.X) / 2.0f,
+                        (-GamePadStates[1].ThumbSticks.Right.Y - GamePadStates[0].ThumbSticks.Right.Y) / 2.0f);
         }
 
         public Vector2 LeftThumbStickReverseY(float in_Multiplyer)
         {
             return in_Multiplyer * new Vector2(
-                        GamePadStates[1].ThumbSticks.Left.X + (GamePadStates[0].ThumbSticks.Left.X) / 2.0f,
-                        (-GamePadStates[1].ThumbSticks.Left.Y + (-GamePadStates[0].ThumbSticks.Left.Y) / 2.0f));
+                        (GamePadStates[1].ThumbSticks.Left.X + GamePadStates[0].ThumbSticks.Left.X) / 2.0f,
+                        (-GamePadStates[1].ThumbSticks.Left.Y - GamePadStates[0].ThumbSticks.Left.Y) / 2.0f);
         }
 
         public Vector2 RightThumbStickReverseY(float in_Multiplyer)
         {
             return in_Multiplyer * new Vector2(
-                        GamePadStates[1].ThumbSticks.Right.X + (GamePadStates[0].ThumbSticks.Right.X) / 2.0f,
-                        (-GamePadStates[1].ThumbSticks.Right.Y + (-GamePadStates[0].ThumbSticks.Right.Y) / 2.0f));
+                        (GamePadStates[1].ThumbSticks.Right.X + GamePadStates[0].ThumbSticks.Right.X) / 2.0f,
+                        (-GamePadStates[1].ThumbSticks.Right.Y - GamePadStates[0].ThumbSticks.Right.Y) / 2.0f);
         }
 
         /// <summary>
@@ -338,29 +338,29 @@ namespace NORTALOR.CONTROLLERS
         public Vector2 LeftThumbStickReverseX()
         {
             return new Vector2(
-                        (-GamePadStates[1].ThumbSticks.Left.X + (-GamePadStates[0].ThumbSticks.Left.X) / 2.0f),
-                        GamePadStates[1].ThumbSticks.Left.Y + (GamePadStates[0].ThumbSticks.Left.Y) / 2.0f);
+                        (-GamePadStates[1].ThumbSticks.Left.X - GamePadStates[0].ThumbSticks.Left.X) / 2.0f,
+                        (GamePadStates[1].ThumbSticks.Left.Y + GamePadStates[0].ThumbSticks.Left.Y) / 2.0f);
         }
 
         public Vector2 RightThumbStickReverseX()
         {
             return new Vector2(
-                        (-GamePadStates[1].ThumbSticks.Right.X + (-GamePadStates[0].ThumbSticks.Right.X) / 2.0f),
-                        GamePadStates[1].ThumbSticks.Right.Y + (GamePadStates[0].ThumbSticks.Right.Y) / 2.0f);
+                        (-GamePadStates[1].ThumbSticks.Right.X - GamePadStates[0].ThumbSticks.Right.X) / 2.0f,
+                        (GamePadStates[1].ThumbSticks.Right.Y + GamePadStates[0].ThumbSticks.Right.Y) / 2.0f);
         }
 
         public Vector2 LeftThumbStickReverseX(float in_Multiplyer)
         {
             return in_Multiplyer * new Vector2(
-                        (-GamePadStates[1].ThumbSticks.Left.X + (-GamePadStates[0].ThumbSticks.Left.X) / 2.0f),
-                        GamePadStates[1].ThumbSticks.Left.Y + (GamePadStates[0].ThumbSticks.Left.Y) / 2.0f);
+                        (-GamePadStates[1].ThumbSticks.Left.X - GamePadStates[0].ThumbSticks.Left.X) / 2.0f,
+                        (GamePadStates[1].ThumbSticks.Left.Y + GamePadStates[0].ThumbSticks.Left.Y) / 2.0f);
         }
 
         public Vector2 RightThumbStickReverseX(float in_Multiplyer)
         {
             return in_Multiplyer * new Vector2(
-                        (-GamePadStates[1].ThumbSticks.Right.X + (-GamePadStates[0].ThumbSticks.Right.X) / 2.0f),
-                        GamePadStates[1].ThumbSticks.Right.Y + (GamePadStates[0].ThumbSticks.Right.Y) / 2.0f);
+                        (-GamePadStates[1].ThumbSticks.Right.X - GamePadStates[0].ThumbSticks.Right.X) / 2.0f,
+                        (GamePadStates[1].ThumbSticks.Right.Y + GamePadStates[0].ThumbSticks.Right.Y) / 2.0f);
         }
 
         /// <summary>

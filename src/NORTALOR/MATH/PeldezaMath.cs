@@ -1130,12 +1130,12 @@ namespace NORTALOR.MATH
                     }
                     break;
                 default:
-                    // Wrapping into -2π..0 keeps a whole negative turn; in that range it becomes 0
-                    // before the shift below.
+                    // Wrapping into -2π..0 keeps a whole negative turn as -2π; the Positive path
+                    // then shifts it up by a turn.
                     if (angleDiff < 0)
                     {
                         returnAngle = Wrap(angleDiff, -Perigon, 0);
-                        if (path == TangentialPath.Negative)
+                        if (path == TangentialPath.Positive)
                         {
                             returnAngle += Perigon;
                         }

@@ -528,13 +528,12 @@ namespace NORTALOR.RENDERING_2D
         }
 
         /// <summary>
-        /// Only the two end pixels are drawn, not the span between them. RenderBox and RenderCircle
-        /// therefore mark only their corner and sample points.
+        /// Draws every pixel from start to end, so RenderBox and RenderCircle join their corner and
+        /// sample points into outlines.
         /// </summary>
         public static void CamRenderLine(Vector2 start, Vector2 end, Color color)
         {
-            RenderPixel(start, color);
-            RenderPixel(end, color);
+            RenderLine(start, end, color);
         }
 
         public static void RenderLine(Vector2 in_Start, Vector2 in_End, Color in_Color)

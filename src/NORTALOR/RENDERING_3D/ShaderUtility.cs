@@ -6,13 +6,15 @@ namespace NORTALOR.RENDERING_3D
 
     /// <summary>
     /// Each overload opens its own SpriteBatch, applies the effect's first pass and ends the batch.
-    /// Calls must not be made while another Begin on the same batch is still open.
+    /// Immediate mode sets up the batch's own effect at Begin and draws at once, so the pass applied
+    /// after Begin is the one the draw uses. Calls must not be made while another Begin on the same
+    /// batch is still open.
     /// </summary>
     public static class ShaderFunctions
     {
         public static void RenderSpriteWithShader(Effect in_Effect, Texture2D in_Texture2D)
         {
-            g_Camera2D.SpriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend);
+            g_Camera2D.SpriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
             in_Effect.CurrentTechnique.Passes[0].Apply();
             // Covers a fixed 1280x720 area from the origin, whatever the texture's size.
             g_Camera2D.SpriteBatch.Draw(in_Texture2D, new Rectangle(0, 0, 1280, 720), Color.White);
@@ -21,7 +23,7 @@ namespace NORTALOR.RENDERING_3D
 
         public static void RenderSpriteWithShader(Effect in_Effect, Rectangle in_Rectangle, Texture2D in_Texture2D)
         {
-            g_Camera2D.SpriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend);
+            g_Camera2D.SpriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
             in_Effect.CurrentTechnique.Passes[0].Apply();
             g_Camera2D.SpriteBatch.Draw(in_Texture2D, in_Rectangle, Color.White);
             g_Camera2D.SpriteBatch.End();
@@ -32,7 +34,7 @@ namespace NORTALOR.RENDERING_3D
         /// </summary>
         public static void RenderSpriteWithShader(Effect in_Effect, Vector2 in_Rectangle, Texture2D in_Texture2D, Color in_Color)
         {
-            g_Camera2D.SpriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend);
+            g_Camera2D.SpriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
             in_Effect.CurrentTechnique.Passes[0].Apply();
             g_Camera2D.SpriteBatch.Draw(in_Texture2D, in_Rectangle, in_Color);
             g_Camera2D.SpriteBatch.End();
@@ -40,8 +42,7 @@ namespace NORTALOR.RENDERING_3D
 
         public static void RenderSpriteWithShader(Effect in_Effect, Rectangle in_Rectangle, Texture2D in_Texture2D, Color in_Color, ShaderParam[] in_Params)
         {
-            g_Camera2D.SpriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend);
-            in_Effect.CurrentTechnique.Passes[0].Apply();
+            g_Camera2D.SpriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
 
             // Parameters are set in array order, so a repeated Name keeps its last value. A null
             // array throws, and an empty one draws with no parameters. A Type without a case here
@@ -72,6 +73,7 @@ namespace NORTALOR.RENDERING_3D
                 }
             }
 
+            in_Effect.CurrentTechnique.Passes[0].Apply();
             g_Camera2D.SpriteBatch.Draw(in_Texture2D, in_Rectangle, in_Color);
             g_Camera2D.SpriteBatch.End();
         }
@@ -79,8 +81,7 @@ namespace NORTALOR.RENDERING_3D
         public static void RenderSpriteWithShader(Effect in_Effect, Rectangle in_Rectangle, Texture2D in_Texture2D, Texture2D in_SecondTexture2D, Color in_Color, ShaderParam[] in_Params)
         {
             // Opaque ignores source alpha, so the whole rectangle replaces what lies beneath it.
-            g_Camera2D.SpriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.Opaque);
-            in_Effect.CurrentTechnique.Passes[0].Apply();
+            g_Camera2D.SpriteBatch.Begin(SpriteSortMode.Immediate, BlendState.Opaque);
 
             for (int i = 0; i < in_Params.Length; i++)
             {
@@ -106,17 +107,17 @@ namespace NORTALOR.RENDERING_3D
                 }
             }
 
-            g_Camera2D.SpriteBatch.Draw(in_Texture2D, in_Rectangle, in_Color);
-            // FrontToBack defers drawing until End, so these slots are assigned before the batch
-            // is actually flushed.
+            in_Effect.CurrentTechnique.Passes[0].Apply();
+            // Immediate draws at once, so the slots are assigned after Apply and before Draw.
             g_Camera2D.Device.Textures[0] = in_Texture2D;
             g_Camera2D.Device.Textures[1] = in_SecondTexture2D;
+            g_Camera2D.SpriteBatch.Draw(in_Texture2D, in_Rectangle, in_Color);
             g_Camera2D.SpriteBatch.End();
         }
 
         public static void RenderSpriteWithShader(Effect in_Effect, Rectangle in_Rectangle, Texture2D in_Texture2D, Color in_Color)
         {
-            g_Camera2D.SpriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend);
+            g_Camera2D.SpriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
             in_Effect.CurrentTechnique.Passes[0].Apply();
             g_Camera2D.SpriteBatch.Draw(in_Texture2D, in_Rectangle, in_Color);
             g_Camera2D.SpriteBatch.End();
@@ -124,11 +125,11 @@ namespace NORTALOR.RENDERING_3D
 
         public static void RenderSpriteWithShader(Effect in_Effect, Rectangle in_Rectangle, Texture2D in_Texture2D, Texture2D in_SecondTexture2D)
         {
-            g_Camera2D.SpriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.Opaque);
+            g_Camera2D.SpriteBatch.Begin(SpriteSortMode.Immediate, BlendState.Opaque);
             in_Effect.CurrentTechnique.Passes[0].Apply();
-            g_Camera2D.SpriteBatch.Draw(in_Texture2D, in_Rectangle, Color.White);
             g_Camera2D.Device.Textures[0] = in_Texture2D;
             g_Camera2D.Device.Textures[1] = in_SecondTexture2D;
+            g_Camera2D.SpriteBatch.Draw(in_Texture2D, in_Rectangle, Color.White);
             g_Camera2D.SpriteBatch.End();
         }
 
@@ -138,7 +139,7 @@ namespace NORTALOR.RENDERING_3D
         /// </summary>
         public static void RenderSpriteWithShader(Effect in_Effect, Rectangle in_Rectangle, Texture2D in_Texture2D, Texture2D in_SecondTexture2D, Texture2D in_ThirdTexture2D, BlendState in_BlendMode)
         {
-            g_Camera2D.SpriteBatch.Begin(SpriteSortMode.FrontToBack, in_BlendMode);
+            g_Camera2D.SpriteBatch.Begin(SpriteSortMode.Immediate, in_BlendMode);
             in_Effect.CurrentTechnique.Passes[0].Apply();
             g_Camera2D.Device.Textures[1] = in_SecondTexture2D;
             g_Camera2D.Device.Textures[2] = in_ThirdTexture2D;
