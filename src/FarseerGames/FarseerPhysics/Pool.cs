@@ -1,21 +1,17 @@
 namespace FarseerGames.FarseerPhysics
 {
-    using System;
     using System.Collections.Generic;
 
     public class Pool<T> : Stack<T>
     where T : new()
     {
         public Pool() { 
-            return;
         }
 
-        public Pool(Int32 size) { 
-            for(Int32 i=0; i<size;i+=1) { 
-                T t = new T();
-                this.Push(t);
+        public Pool(int size) { 
+            for(int i=0; i<size;i+=1) { 
+                this.Push(new T());
             }
-            return;
         }
 
         /// <summary>
@@ -23,12 +19,10 @@ namespace FarseerGames.FarseerPhysics
         /// </summary>
         public T Fetch() { 
             if(this.Count>0) { 
-                T t2=this.Pop();
-                return t2;
+                return this.Pop();
             }
 
-            T t = new T();
-            return t;
+            return new T();
         }
 
         /// <summary>

@@ -75,9 +75,9 @@ namespace FarseerGames.FarseerPhysics.Dynamics.Springs
             _markedForRemovalList.Clear();
         }
 
-        internal static bool IsDisposed(Spring controller)
+        internal static bool IsDisposed(Spring spring)
         {
-            return controller.IsDisposed;
+            return spring.IsDisposed;
         }
     }
 }
