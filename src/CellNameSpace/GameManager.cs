@@ -843,9 +843,9 @@ namespace CellNameSpace
             Main.GET.PlayStartLevelNoise();
             // The help screen is shown only once per save. The flag is saved right away so it is
             // not shown again after a restart.
-            if (PlayerProgress.HasVeiwedHelp == false)
+            if (PlayerProgress.HasViewedHelp == false)
             {
-                GET.PlayerProgress.HasVeiwedHelp = true;
+                GET.PlayerProgress.HasViewedHelp = true;
                 g_SaveManager.GET.Save(new SaveTask(GET.PlayerProgress.Save1p5), "Save1p5.txt", true);
                 Main.GET.GameplayState = GameMenuState.HELP;
             }

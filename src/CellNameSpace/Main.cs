@@ -1646,7 +1646,7 @@ namespace CellNameSpace
                 // A level shows as locked when it is past the best level reached. In trial mode,
                 // levels 5 to 15 (index 4 and up) are locked as well, matching the checks in the
                 // Play methods.
-                if ((g_Constants.GetIsTrial && i >= 4) || i > GameManager.GET.PlayerProgress.BesViral)
+                if ((g_Constants.GetIsTrial && i >= 4) || i > GameManager.GET.PlayerProgress.BestViral)
                 {
                     ViralButtons[i].Render(this.ViralFade, in_GameTime, true);
                 }
@@ -1656,7 +1656,7 @@ namespace CellNameSpace
                 }
             }
 
-            if (LevelSelectINDEX <= GameManager.GET.PlayerProgress.BesViral)
+            if (LevelSelectINDEX <= GameManager.GET.PlayerProgress.BestViral)
                 ParticleManager.GET.AddParticle(ParticleType.GoldGlitter, GravButtons[LevelSelectINDEX].Pos + PeldezaMath.RandomVector(-5, 5), PeldezaMath.RandomVector(-1, 1), 1.0f);
 
             g_Camera2D.EndRender();
@@ -1687,7 +1687,7 @@ namespace CellNameSpace
 
             for (int i = 0; i < 15; i++)
             {
-                if ((g_Constants.GetIsTrial && i >= 4) || i > GameManager.GET.PlayerProgress.BesPos)
+                if ((g_Constants.GetIsTrial && i >= 4) || i > GameManager.GET.PlayerProgress.BestPos)
                 {
                     GrowthButtons[i].Render(this.GrowthFade, in_GameTime, true);
                 }
@@ -1697,7 +1697,7 @@ namespace CellNameSpace
                 }
             }
 
-            if (LevelSelectINDEX <= GameManager.GET.PlayerProgress.BesPos)
+            if (LevelSelectINDEX <= GameManager.GET.PlayerProgress.BestPos)
                 ParticleManager.GET.AddParticle(ParticleType.GoldGlitter, GravButtons[LevelSelectINDEX].Pos + PeldezaMath.RandomVector(-5, 5), PeldezaMath.RandomVector(-1, 1), 1.0f);
             g_Camera2D.EndRender();
         }
@@ -2151,7 +2151,7 @@ namespace CellNameSpace
         {
             // Level n unlocks once the best value for its mode is at least n − 1. Level 1 has no
             // check.
-            if (GameManager.GET.PlayerProgress.BesViral < 1)
+            if (GameManager.GET.PlayerProgress.BestViral < 1)
             {
                 PlayFailNoise();
                 return;
@@ -2166,7 +2166,7 @@ namespace CellNameSpace
 
         public void PlayInfection3()
         {
-            if (GameManager.GET.PlayerProgress.BesViral < 2)
+            if (GameManager.GET.PlayerProgress.BestViral < 2)
             {
                 PlayFailNoise();
                 return;
@@ -2181,7 +2181,7 @@ namespace CellNameSpace
 
         public void PlayInfection4()
         {
-            if (GameManager.GET.PlayerProgress.BesViral < 3)
+            if (GameManager.GET.PlayerProgress.BestViral < 3)
             {
                 PlayFailNoise();
                 return;
@@ -2204,7 +2204,7 @@ namespace CellNameSpace
                 return;
             }
 
-            if (GameManager.GET.PlayerProgress.BesViral < 4)
+            if (GameManager.GET.PlayerProgress.BestViral < 4)
             {
                 PlayFailNoise();
                 return;
@@ -2225,7 +2225,7 @@ namespace CellNameSpace
                 return;
             }
 
-            if (GameManager.GET.PlayerProgress.BesViral < 5)
+            if (GameManager.GET.PlayerProgress.BestViral < 5)
             {
                 PlayFailNoise();
                 return;
@@ -2246,7 +2246,7 @@ namespace CellNameSpace
                 return;
             }
 
-            if (GameManager.GET.PlayerProgress.BesViral < 6)
+            if (GameManager.GET.PlayerProgress.BestViral < 6)
             {
                 PlayFailNoise();
                 return;
@@ -2267,7 +2267,7 @@ namespace CellNameSpace
                 return;
             }
 
-            if (GameManager.GET.PlayerProgress.BesViral < 7)
+            if (GameManager.GET.PlayerProgress.BestViral < 7)
             {
                 PlayFailNoise();
                 return;
@@ -2288,7 +2288,7 @@ namespace CellNameSpace
                 return;
             }
 
-            if (GameManager.GET.PlayerProgress.BesViral < 8)
+            if (GameManager.GET.PlayerProgress.BestViral < 8)
             {
                 PlayFailNoise();
                 return;
@@ -2309,7 +2309,7 @@ namespace CellNameSpace
                 return;
             }
 
-            if (GameManager.GET.PlayerProgress.BesViral < 9)
+            if (GameManager.GET.PlayerProgress.BestViral < 9)
             {
                 PlayFailNoise();
                 return;
@@ -2330,7 +2330,7 @@ namespace CellNameSpace
                 return;
             }
 
-            if (GameManager.GET.PlayerProgress.BesViral < 10)
+            if (GameManager.GET.PlayerProgress.BestViral < 10)
             {
                 PlayFailNoise();
                 return;
@@ -2351,7 +2351,7 @@ namespace CellNameSpace
                 return;
             }
 
-            if (GameManager.GET.PlayerProgress.BesViral < 11)
+            if (GameManager.GET.PlayerProgress.BestViral < 11)
             {
                 PlayFailNoise();
                 return;
@@ -2372,7 +2372,7 @@ namespace CellNameSpace
                 return;
             }
 
-            if (GameManager.GET.PlayerProgress.BesViral < 12)
+            if (GameManager.GET.PlayerProgress.BestViral < 12)
             {
                 PlayFailNoise();
                 return;
@@ -2393,7 +2393,7 @@ namespace CellNameSpace
                 return;
             }
 
-            if (GameManager.GET.PlayerProgress.BesViral < 13)
+            if (GameManager.GET.PlayerProgress.BestViral < 13)
             {
                 PlayFailNoise();
                 return;
@@ -2414,7 +2414,7 @@ namespace CellNameSpace
                 return;
             }
 
-            if (GameManager.GET.PlayerProgress.BesViral < 14)
+            if (GameManager.GET.PlayerProgress.BestViral < 14)
             {
                 PlayFailNoise();
                 return;
@@ -2439,7 +2439,7 @@ namespace CellNameSpace
 
         public void PlayGrowth2()
         {
-            if (GameManager.GET.PlayerProgress.BesPos < 1)
+            if (GameManager.GET.PlayerProgress.BestPos < 1)
             {
                 PlayFailNoise();
                 return;
@@ -2454,7 +2454,7 @@ namespace CellNameSpace
 
         public void PlayGrowth3()
         {
-            if (GameManager.GET.PlayerProgress.BesPos < 2)
+            if (GameManager.GET.PlayerProgress.BestPos < 2)
             {
                 PlayFailNoise();
                 return;
@@ -2469,7 +2469,7 @@ namespace CellNameSpace
 
         public void PlayGrowth4()
         {
-            if (GameManager.GET.PlayerProgress.BesPos < 3)
+            if (GameManager.GET.PlayerProgress.BestPos < 3)
             {
                 PlayFailNoise();
                 return;
@@ -2490,7 +2490,7 @@ namespace CellNameSpace
                 return;
             }
 
-            if (GameManager.GET.PlayerProgress.BesPos < 4)
+            if (GameManager.GET.PlayerProgress.BestPos < 4)
             {
                 PlayFailNoise();
                 return;
@@ -2511,7 +2511,7 @@ namespace CellNameSpace
                 return;
             }
 
-            if (GameManager.GET.PlayerProgress.BesPos < 5)
+            if (GameManager.GET.PlayerProgress.BestPos < 5)
             {
                 PlayFailNoise();
                 return;
@@ -2526,7 +2526,7 @@ namespace CellNameSpace
 
         public void PlayGrowth7()
         {
-            if (GameManager.GET.PlayerProgress.BesPos < 6)
+            if (GameManager.GET.PlayerProgress.BestPos < 6)
             {
                 PlayFailNoise();
                 return;
@@ -2553,7 +2553,7 @@ namespace CellNameSpace
                 return;
             }
 
-            if (GameManager.GET.PlayerProgress.BesPos < 7)
+            if (GameManager.GET.PlayerProgress.BestPos < 7)
             {
                 PlayFailNoise();
                 return;
@@ -2574,7 +2574,7 @@ namespace CellNameSpace
                 return;
             }
 
-            if (GameManager.GET.PlayerProgress.BesPos < 8)
+            if (GameManager.GET.PlayerProgress.BestPos < 8)
             {
                 PlayFailNoise();
                 return;
@@ -2595,7 +2595,7 @@ namespace CellNameSpace
                 return;
             }
 
-            if (GameManager.GET.PlayerProgress.BesPos < 9)
+            if (GameManager.GET.PlayerProgress.BestPos < 9)
             {
                 PlayFailNoise();
                 return;
@@ -2616,7 +2616,7 @@ namespace CellNameSpace
                 return;
             }
 
-            if (GameManager.GET.PlayerProgress.BesPos < 10)
+            if (GameManager.GET.PlayerProgress.BestPos < 10)
             {
                 PlayFailNoise();
                 return;
@@ -2637,7 +2637,7 @@ namespace CellNameSpace
                 return;
             }
 
-            if (GameManager.GET.PlayerProgress.BesPos < 11)
+            if (GameManager.GET.PlayerProgress.BestPos < 11)
             {
                 PlayFailNoise();
                 return;
@@ -2658,7 +2658,7 @@ namespace CellNameSpace
                 return;
             }
 
-            if (GameManager.GET.PlayerProgress.BesPos < 12)
+            if (GameManager.GET.PlayerProgress.BestPos < 12)
             {
                 PlayFailNoise();
                 return;
@@ -2679,7 +2679,7 @@ namespace CellNameSpace
                 return;
             }
 
-            if (GameManager.GET.PlayerProgress.BesPos < 13)
+            if (GameManager.GET.PlayerProgress.BestPos < 13)
             {
                 PlayFailNoise();
                 return;
@@ -2700,7 +2700,7 @@ namespace CellNameSpace
                 return;
             }
 
-            if (GameManager.GET.PlayerProgress.BesPos < 14)
+            if (GameManager.GET.PlayerProgress.BestPos < 14)
             {
                 PlayFailNoise();
                 return;
@@ -3298,8 +3298,8 @@ namespace CellNameSpace
         {
             Dictionary<string, string> result = new Dictionary<string, string>();
 
-            result.Add("Best Growth Level", GameManager.GET.PlayerProgress.BesPos.ToString());
-            result.Add("Best Virus Level", GameManager.GET.PlayerProgress.BesViral.ToString());
+            result.Add("Best Growth Level", GameManager.GET.PlayerProgress.BestPos.ToString());
+            result.Add("Best Virus Level", GameManager.GET.PlayerProgress.BestViral.ToString());
             result.Add("Best Gravity Level", GameManager.GET.PlayerProgress.BestGrav.ToString());
             result.Add("Time Played", (DateTime.Now - Started).ToString());
             result.Add("Did Attempt Buy", DIDBUY.ToString());
@@ -3322,8 +3322,8 @@ namespace CellNameSpace
         {
             Dictionary<string, string> result = new Dictionary<string, string>();
 
-            result.Add("Best Growth Level", GameManager.GET.PlayerProgress.BesPos.ToString());
-            result.Add("Best Virus Level", GameManager.GET.PlayerProgress.BesViral.ToString());
+            result.Add("Best Growth Level", GameManager.GET.PlayerProgress.BestPos.ToString());
+            result.Add("Best Virus Level", GameManager.GET.PlayerProgress.BestViral.ToString());
             result.Add("Best Gravity Level", GameManager.GET.PlayerProgress.BestGrav.ToString());
             result.Add("Time Played", (DateTime.Now - Started).ToString());
             result.Add("Did Attempt Buy", DIDBUY.ToString());

@@ -81,24 +81,24 @@ namespace FactGame2
                             // that wall.
                             if (UppDown)
                             {
-                                Pos.Y = PeldezaMath.RandomFloat(-960.0f, +960.0f);
+                                Pos.Y = PeldezaMath.RandomFloat(-CellManager.LevelBoundsY, +CellManager.LevelBoundsY);
                                 if (SitReverseSide)
                                 {
-                                    Rot = ((float)Math.PI / 2.0f) + 0.0f;
+                                    Rot = (float)Math.PI / 2.0f;
                                     Pos.X = -1660.0f;
                                 }
                                 else
                                 {
-                                    Rot = ((float)-Math.PI / 2.0f);
+                                    Rot = (float)-Math.PI / 2.0f;
                                     Pos.X = 1660.0f;
                                 }
                             }
                             else
                             {
-                                Pos.X = PeldezaMath.RandomFloat(-1600.0f, +1600.0f);
+                                Pos.X = PeldezaMath.RandomFloat(-CellManager.LevelBoundsX, +CellManager.LevelBoundsX);
                                 if (SitReverseSide)
                                 {
-                                    Rot = ((float)Math.PI / 1.0f);
+                                    Rot = (float)Math.PI;
                                     Pos.Y = -1020.0f;
                                 }
                                 else
@@ -114,7 +114,7 @@ namespace FactGame2
                             // The same random angle sets both placement and rotation, so the
                             // sprite stays aligned with its spot on the circle.
                             Rot = PeldezaMath.RandomFloat(0.0f, 6.0f);
-                            Pos = PeldezaMath.RadianGetOffset(Rot, 2048);
+                            Pos = PeldezaMath.RadianGetOffset(Rot, CellManager.LevelBoundsRadius);
                             break;
                         }
 
@@ -168,18 +168,13 @@ namespace FactGame2
             {
                 case BoundryType.Circular:
                     {
-                        Color in_Col = Color.Red;
-
-                        g_Camera2D.RenderSprite(PlayfieldRender.GET.CellWallCircleHighlight, Pos, 4.0f, Rot, in_Col);
+                        g_Camera2D.RenderSprite(PlayfieldRender.GET.CellWallCircleHighlight, Pos, 4.0f, Rot, Color.Red);
                         break;
                     }
 
                 case BoundryType.Rectangular:
                     {
-                        Vector2 vector2 = new Vector2(CurrentSize, 1.0f);
-                        Color in_Col = Color.Blue;
-
-                        g_Camera2D.RenderSprite(PlayfieldRender.GET.CellWallSquareHighlight, Pos, vector2, Rot, in_Col);
+                        g_Camera2D.RenderSprite(PlayfieldRender.GET.CellWallSquareHighlight, Pos, new Vector2(CurrentSize, 1.0f), Rot, Color.Blue);
                         break;
                     }
             }

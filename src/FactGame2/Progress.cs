@@ -18,42 +18,38 @@ namespace FactGame2
 
         private int m_Grav; 
 
-        public int BesViral;
+        public int BestViral;
 
         public int BestGrav;
 
-        public int BesPos;
+        public int BestPos;
 
-        public bool HasVeiwedHelp;
+        public bool HasViewedHelp;
 
         /// <summary>
         /// Each signed-in profile gets its own file named after its gamertag. No gamer at the
         /// controlling index gives Default.txt, and all guests share Guest.txt.
         /// </summary>
         public static string XboxSaveFileName() {
-            var g=NORTALOR.g_Constants.GET.ControllingPlayer;
-            SignedInGamer ga=Gamer.SignedInGamers[g];
-            if(ga==null)return "Default.txt";
+            SignedInGamer gamer=Gamer.SignedInGamers[NORTALOR.g_Constants.GET.ControllingPlayer];
+            if(gamer==null)return "Default.txt";
 
-            if(ga.IsGuest) { 
+            if(gamer.IsGuest) { 
                 return "Guest.txt";
             }
-            var gg = ga.Gamertag;
-            gg += ".txt"; 
-            return gg;
+            return gamer.Gamertag + ".txt";
         }
 
         public int Viral { 
             get {
                 return this.m_Viral;
             } 
-            // Setting a lower value never lowers BesViral. The best only ever rises here, or when
+            // Setting a lower value never lowers BestViral. The best only ever rises here, or when
             // Load overwrites it.
             set { 
-                this.m_Viral=value; if(this.m_Viral>this.BesViral) { 
-                    this.BesViral=this.m_Viral;
+                this.m_Viral=value; if(this.m_Viral>this.BestViral) { 
+                    this.BestViral=this.m_Viral;
                 }
-                return;
             } 
         }
 
@@ -62,11 +58,9 @@ namespace FactGame2
                 return this.m_Pos;
             } 
             set { 
-                this.m_Pos=value; if(this.m_Pos>this.BesPos) { 
-                    this.BesPos=this.m_Pos;
+                this.m_Pos=value; if(this.m_Pos>this.BestPos) { 
+                    this.BestPos=this.m_Pos;
                 }
-
-                return;
             } 
         }
 
@@ -78,7 +72,6 @@ namespace FactGame2
                 this.m_Grav=value; if(this.m_Grav>this.BestGrav) { 
                     this.BestGrav=this.m_Grav;
                 }
-                return;
             } 
         }
 
@@ -88,46 +81,46 @@ namespace FactGame2
         public string GetViralPercent() {
             // The divisor 9 is the full score, so 9 shows "100 %" and 3 shows "33.33333 %". The
             // text follows the current culture's number format.
-            return (((((float)this.Viral)/9f)*100f)).ToString()+" %";
+            return (this.Viral/9f*100f).ToString()+" %";
         }
 
         public string GetPosPercent() {
-            return (((((float)this.Pos)/9f)*100f)).ToString()+" %";
+            return (this.Pos/9f*100f).ToString()+" %";
         }
 
         public string GetNegPercent() {
             // This shows Grav.
-            return (((((float)this.Grav)/9f)*100f)).ToString()+" %";
+            return (this.Grav/9f*100f).ToString()+" %";
         }
 
         public void Save1p5(StreamWriter in_W) {
-            this.HasVeiwedHelp.Write<bool>(in_W);
+            this.HasViewedHelp.Write<bool>(in_W);
         }
 
         /// <summary>
         /// HasLoaded is set only after the help flag has been read.
         /// </summary>
-        public void Load1p5	(StreamReader in_R) {
-            this.HasVeiwedHelp=this.HasVeiwedHelp.Read<bool>(in_R);
+        public void Load1p5(StreamReader in_R) {
+            this.HasViewedHelp=this.HasViewedHelp.Read<bool>(in_R);
             CellNameSpace.Main.GET.HasLoaded=true;
         }
 
         public void Save(StreamWriter in_W) {
-            this.BesViral.Write<int>(in_W);
+            this.BestViral.Write<int>(in_W);
             this.BestGrav.Write<int>(in_W);
-            this.BesPos.Write<int>(in_W);
+            this.BestPos.Write<int>(in_W);
             CellNameSpace.Main.GET.MuteMusic.Write<bool>(in_W);
         }
 
         /// <summary>
-        /// Must read the same fields in the same order that Save writes them: BesViral, BestGrav,
-        /// BesPos, MuteMusic. Only the best values are set, and the current scores keep their
+        /// Must read the same fields in the same order that Save writes them: BestViral, BestGrav,
+        /// BestPos, MuteMusic. Only the best values are set, and the current scores keep their
         /// values.
         /// </summary>
         public void Load(StreamReader in_R) {
-            this.BesViral=int.MaxValue.Read<int>(in_R);
+            this.BestViral=int.MaxValue.Read<int>(in_R);
             this.BestGrav=int.MaxValue.Read<int>(in_R);
-            this.BesPos=int.MaxValue.Read<int>(in_R);
+            this.BestPos=int.MaxValue.Read<int>(in_R);
             CellNameSpace.Main.GET.MuteMusic=CellNameSpace.Main.GET.MuteMusic.Read<bool>(in_R);
             // Runs only after MuteMusic has been restored from the stream.
             CellNameSpace.Main.GET.FlipAudioSprite();

@@ -21,9 +21,8 @@ namespace PhoneSample
         public Vector3 Filter(Vector3 value, float deltaTime)
         {
             // The filtered value is the running average of the value and the new input.
-            float t = deltaTime;
-            float a = t / (t + TimeConstant);
-            float b = TimeConstant / (t + TimeConstant);
+            float a = deltaTime / (deltaTime + TimeConstant);
+            float b = TimeConstant / (deltaTime + TimeConstant);
             _filteredValue = value * a + _filteredValue * b;
 
             return _filteredValue;

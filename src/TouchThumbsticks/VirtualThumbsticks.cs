@@ -101,8 +101,7 @@ namespace TouchThumbsticks
 		{
 			get
 			{
-				String m_Control = NORTALOR.g_Constants.ChosenControlType;
-				switch (m_Control)
+				switch (NORTALOR.g_Constants.ChosenControlType)
 				{
 					case "Tilt":
 						Vector3 acceleration = MarbleMazeGame.Accelerometer.GetState().Acceleration;
@@ -126,11 +125,11 @@ namespace TouchThumbsticks
 				float maxDist = LeftThumbstickDistance;
 				// Scaled so that a drag of maxDist pixels from the center has length 1 before
 				// smoothing.
-				Vector2 k = (leftPosition - LeftThumbstickCenter) / maxDist;
+				Vector2 stick = (leftPosition - LeftThumbstickCenter) / maxDist;
 
-				k = SmoothAndRepairInput(k);
+				stick = SmoothAndRepairInput(stick);
 
-				return k;
+				return stick;
 			}
 		}
 
@@ -144,11 +143,11 @@ namespace TouchThumbsticks
 				}
 
 				float maxDist = RightThumbstickDistance;
-				Vector2 k = (rightPosition - RightThumbstickCenter) / maxDist;
+				Vector2 stick = (rightPosition - RightThumbstickCenter) / maxDist;
 
-				k = SmoothAndRepairInput(k);
+				stick = SmoothAndRepairInput(stick);
 
-				return k;
+				return stick;
 			}
 		}
 
@@ -159,26 +158,26 @@ namespace TouchThumbsticks
 		/// toward zero. The output runs from 0 to 0.9 with no jump at the dead-zone edge, e.g. raw
 		/// 0.5 becomes 0.72, then 0.62.
 		/// </summary>
-		private static Vector2 SmoothAndRepairInput(Vector2 k)
+		private static Vector2 SmoothAndRepairInput(Vector2 stick)
 		{
-			k *= 1.44f;
-			if (k.Length() > 1.0f)
+			stick *= 1.44f;
+			if (stick.Length() > 1.0f)
 			{
-				k.Normalize();
+				stick.Normalize();
 			}
 
-			if (k.Length() < 0.1f)
+			if (stick.Length() < 0.1f)
 			{
-				k = Vector2.Zero;
+				stick = Vector2.Zero;
 			}
 			else
 			{
-				Vector2 r = k;
-				r.Normalize();
-				r /= 10.0f;
-				k -= r;
+				Vector2 pull = stick;
+				pull.Normalize();
+				pull /= 10.0f;
+				stick -= pull;
 			}
-			return k;
+			return stick;
 		}
 
 

@@ -23,7 +23,7 @@ namespace CellNameSpace.Tests
         public void CommandsTypedInTheConsoleRunOnTheLevel()
         {
             // Level 4 of the viral set has 40 positive cells and 4 viral ones.
-            GameManager.GET.PlayerProgress.BesViral = 3;
+            GameManager.GET.PlayerProgress.BestViral = 3;
             game.Play(main => main.PlayInfection4());
 
             game.PressKey('`');

@@ -256,7 +256,7 @@ namespace CellNameSpace.Tests
         public void Play(Action<Main> playHandler)
         {
             ToMainMenu();
-            GameManager.GET.PlayerProgress.HasVeiwedHelp = true;
+            GameManager.GET.PlayerProgress.HasViewedHelp = true;
             playHandler(Game);
             GameManager.GET.HintTime = GameManager.FadeGone + 1;
             Assert.True(StepUntil(() => Game.GameplayTransition == 0));

@@ -28,8 +28,8 @@ namespace CellNameSpace.Tests
         public void AnUnlockedLevelStartsAndALockedOneFailsAndStays()
         {
             game.ToMainMenu();
-            GameManager.GET.PlayerProgress.BesViral = 0;
-            GameManager.GET.PlayerProgress.HasVeiwedHelp = true;
+            GameManager.GET.PlayerProgress.BestViral = 0;
+            GameManager.GET.PlayerProgress.HasViewedHelp = true;
             game.Game.PlayBestViralLevel();
             game.Step(3);
 
@@ -101,7 +101,7 @@ namespace CellNameSpace.Tests
         [Fact]
         public void AVirusEjectsWithTheSameEffectUnderTimeWarp()
         {
-            GameManager.GET.PlayerProgress.BesViral = 3;
+            GameManager.GET.PlayerProgress.BestViral = 3;
             game.Play(main => main.PlayInfection4());
             Cell virus = CellManager.GET.GameCells.First(cell => cell.MyType == CellType.Vir);
             Cell other = CellManager.GET.GameCells.First(cell => cell != virus && cell.Radius != virus.Radius && cell.Bod.Mass > virus.Bod.Mass * 0.12f);
@@ -138,7 +138,7 @@ namespace CellNameSpace.Tests
         [Fact]
         public void AbsorbingEveryCellWinsThenASavesAndStartsTheNextLevel()
         {
-            GameManager.GET.PlayerProgress.BesViral = 0;
+            GameManager.GET.PlayerProgress.BestViral = 0;
             game.Play(main => main.PlayInfection1());
             Cell player = CellManager.GET.PlayerCell;
             var targets = CellManager.GET.GameCells.Where(cell => cell.MustBeCollectedByPlayer).ToList();

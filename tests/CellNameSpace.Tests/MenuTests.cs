@@ -67,7 +67,7 @@ namespace CellNameSpace.Tests
             Assert.Equal(GameMenuState.HELP, StateAfter(Buttons.X));
             Assert.Equal(GameMenuState.MAIN, StateAfter(Buttons.B));
 
-            GameManager.GET.PlayerProgress.HasVeiwedHelp = false;
+            GameManager.GET.PlayerProgress.HasViewedHelp = false;
             game.Game.PlayInfection1();
             game.Step(3);
             Assert.Equal(GameMenuState.HELP, game.Game.GameplayState);
@@ -148,8 +148,8 @@ namespace CellNameSpace.Tests
         public void GameOverStatisticsReportTheBestLevels()
         {
             Progress progress = GameManager.GET.PlayerProgress;
-            progress.BesPos = 4;
-            progress.BesViral = 2;
+            progress.BestPos = 4;
+            progress.BestViral = 2;
             progress.BestGrav = 1;
 
             IDictionary<string, string> statistics = game.Game.GameOverStatistics();

@@ -22,15 +22,15 @@ namespace CellNameSpace.Tests
         public void ProgressSavedIsReadBack()
         {
             Progress progress = GameManager.GET.PlayerProgress;
-            progress.BesViral = 3;
+            progress.BestViral = 3;
             progress.BestGrav = 1;
-            progress.BesPos = 2;
+            progress.BestPos = 2;
             g_SaveManager.GET.Save(new SaveTask(progress.Save), Progress.XboxSaveFileName(), true);
-            progress.BesViral = progress.BestGrav = progress.BesPos = 0;
+            progress.BestViral = progress.BestGrav = progress.BestPos = 0;
 
             Assert.True(g_SaveManager.GET.Load(progress.Load, Progress.XboxSaveFileName(), false));
 
-            Assert.Equal(new[] { 3, 1, 2 }, new[] { progress.BesViral, progress.BestGrav, progress.BesPos });
+            Assert.Equal(new[] { 3, 1, 2 }, new[] { progress.BestViral, progress.BestGrav, progress.BestPos });
         }
 
         [Fact]
@@ -47,7 +47,7 @@ namespace CellNameSpace.Tests
         public void TheTrialKeepsLevelFiveShut()
         {
             Assert.True(g_Constants.GetIsTrial);
-            GameManager.GET.PlayerProgress.BesViral = 14;
+            GameManager.GET.PlayerProgress.BestViral = 14;
             game.Game.PlayBestViralLevel();
             game.Step(3);
 

@@ -50,7 +50,7 @@ namespace CellNameSpace.Tests
             game.Start();
             game.ToMainMenu();
 
-            Assert.Equal(2, GameManager.GET.PlayerProgress.BesViral);
+            Assert.Equal(2, GameManager.GET.PlayerProgress.BestViral);
             game.Game.PlayInfection3();
             Assert.Equal(2, GameManager.GET.CurrentLevel);
         }
