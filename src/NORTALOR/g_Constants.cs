@@ -22,7 +22,7 @@ namespace NORTALOR
         /// Starts at int.MaxValue, so the countdown in Update stays idle until something sets this
         /// below 46; nothing in this class does.
         /// </summary>
-        private int TimeTillLoad = (int)int.MaxValue;
+        private int TimeTillLoad = int.MaxValue;
 
         #region GLOBAL Variables
 

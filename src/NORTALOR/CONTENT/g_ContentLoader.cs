@@ -56,19 +56,18 @@ namespace NORTALOR.CONTENT
             this.GameFonts.Add(g_ContentLoader.GeneralContent.Load<SpriteFont>("Fonts//Normal4"));
             this.GameFontSizes=new List<Vector2>();
             
-            String t="iiiiiiaaaaaaeeeeeeiiioooooouuuuujklghijklmnopqrstuvwxyzabcdefghijklmnopqrstuvwabcdefghijklmnopqrstss123-      ,'......";
+            String sample="iiiiiiaaaaaaeeeeeeiiioooooouuuuujklghijklmnopqrstuvwxyzabcdefghijklmnopqrstuvwabcdefghijklmnopqrstss123-      ,'......";
             
             // Normalize the interlining for all the fonts.
             for(Int32 i=0; i<this.GameFonts.Count; i+=1)
             {
-                Vector2 t0 = this.GameFonts[i].MeasureString(t);
-                t0.Y=t0.Y*15f;
-                Vector2 t1 = this.GameFonts[0].MeasureString(t);
-                t1.Y=t1.Y*15f;
+                Vector2 fontSize = this.GameFonts[i].MeasureString(sample);
+                fontSize.Y=fontSize.Y*15f;
+                Vector2 firstFontSize = this.GameFonts[0].MeasureString(sample);
+                firstFontSize.Y=firstFontSize.Y*15f;
                 // This is font 0's size divided by font i's size. If font 0 measures 400 wide and
                 // font i measures 800, X is 0.5. Font 0 itself always gets (1, 1).
-                Vector2 t2 = t1/t0;
-                this.GameFontSizes.Add(t2); 
+                this.GameFontSizes.Add(firstFontSize/fontSize); 
             }
 
             this.WhiteDot=g_ContentLoader.GeneralContent.Load<Texture2D>("Common//WhiteDot");

@@ -97,9 +97,9 @@ namespace NORTALOR.CONTROLLERS
         {
             // Each history holds 30 entries. The smoothed trigger values average over however many
             // entries are stored at the moment, up to that size.
-            MouseStates = new History<MouseState>(30);
-            GamePadStates = new History<GamePadState>(30);
-            KeyboardStates = new History<KeyboardState>(30);
+            MouseStates = new History<MouseState>(g_Constants.MaxMouseStates);
+            GamePadStates = new History<GamePadState>(g_Constants.MaxGamepadStates);
+            KeyboardStates = new History<KeyboardState>(g_Constants.MaxKeyboardStates);
 
             MousePositionOnScreen = Vector2.Zero;
             // A default, disconnected pad state is pushed so that stick and trigger queries made
@@ -371,9 +371,8 @@ namespace NORTALOR.CONTROLLERS
         public bool IsButtonDown(Button in_Button)
         {
             // not connected... just return false
-            GamePadState gpCurrent = GamePadStates[0];
             // A disconnected pad reports no presses, so stale history cannot fire input.
-            if (gpCurrent.IsConnected == false) return false;
+            if (GamePadStates[0].IsConnected == false) return false;
 
             // Down means the button changed from released at [1] to pressed at [0]. It is true on
             // exactly one frame per press.
@@ -445,8 +444,7 @@ namespace NORTALOR.CONTROLLERS
         public bool IsButtonHeld(Button in_Button)
         {
             // Not connected... just return false
-            GamePadState gpCurrent = GamePadStates[0];
-            if (gpCurrent.IsConnected == false) return false;
+            if (GamePadStates[0].IsConnected == false) return false;
 
             // With only one pad entry, there is no previous frame to compare, so the button is not
             // held.
@@ -524,8 +522,7 @@ namespace NORTALOR.CONTROLLERS
         public bool IsButtonReleased(Button in_Button)
         {
             // Not connected... just return false
-            GamePadState gpCurrent = GamePadStates[0];
-            if (gpCurrent.IsConnected == false) return false;
+            if (GamePadStates[0].IsConnected == false) return false;
 
             // Released means pressed at [1] and released at [0]. It is true on exactly one frame
             // per release.

@@ -977,7 +977,7 @@ namespace NORTALOR.MATH
 
             in_WantedDirection.Normalize();
 
-            float m_angle =
+            float angle =
                     GetAngleBetweenVectors(
                         in_MyDirection, in_WantedDirection);
 
@@ -985,9 +985,9 @@ namespace NORTALOR.MATH
             //180 - Opposite of facing
             //90 - Perpendicular
 
-            float m_sin = (float)Math.Cos(m_angle);
+            float cosine = (float)Math.Cos(angle);
 
-            return myVelocity * (float)Math.Abs(m_sin);
+            return myVelocity * Math.Abs(cosine);
         }
 
         /// <summary>

@@ -89,13 +89,13 @@ namespace NORTALOR.RENDERING_2D
             return true;
         }
 
-        public static bool BeginCameraRender(SpriteSortMode mode, BlendState mode2)
+        public static bool BeginCameraRender(SpriteSortMode mode, BlendState in_State)
         {
             if (SpritebatchEnabled)
                 return false;
 
             SpritebatchEnabled = true;
-            SpriteBatch.Begin(mode, mode2, null, null, null, null, Transform);
+            SpriteBatch.Begin(mode, in_State, null, null, null, null, Transform);
 
             return true;
         }
@@ -210,9 +210,7 @@ namespace NORTALOR.RENDERING_2D
 
         public void Reset()
         {
-            var VIEWPORT = Graphics.GraphicsDevice.Viewport;
-
-            ScreenWidth = VIEWPORT.Width;
+            ScreenWidth = Graphics.GraphicsDevice.Viewport.Width;
             ScreenHeight = Graphics.GraphicsDevice.Viewport.Height;
 
             ScreenWidthDiv2 = ScreenWidth / 2.0f;
@@ -242,8 +240,8 @@ namespace NORTALOR.RENDERING_2D
                              null,
                              Col,
                              0.0f,
-                             new Vector2((float)g_ContentLoader.GET.WhiteDot.Width / 2.0f,
-                                         (float)g_ContentLoader.GET.WhiteDot.Height / 2.0f), 1.0f,
+                             new Vector2(g_ContentLoader.GET.WhiteDot.Width / 2.0f,
+                                         g_ContentLoader.GET.WhiteDot.Height / 2.0f), 1.0f,
                              SpriteEffects.None, 1.0f);
         }
 
@@ -258,8 +256,8 @@ namespace NORTALOR.RENDERING_2D
                              null,
                              Col,
                              0.0f,
-                             new Vector2((float)g_ContentLoader.GET.WhiteDot.Width / 2.0f,
-                                         (float)g_ContentLoader.GET.WhiteDot.Height / 2.0f), 1.0f,
+                             new Vector2(g_ContentLoader.GET.WhiteDot.Width / 2.0f,
+                                         g_ContentLoader.GET.WhiteDot.Height / 2.0f), 1.0f,
                              SpriteEffects.None, 1.0f);
 
             SpriteBatch.Draw(g_ContentLoader.GET.WhiteDot,
@@ -267,8 +265,8 @@ namespace NORTALOR.RENDERING_2D
                              null,
                              Col,
                              0.0f,
-                             new Vector2((float)g_ContentLoader.GET.WhiteDot.Width / 2.0f,
-                                         (float)g_ContentLoader.GET.WhiteDot.Height / 2.0f), 1.0f,
+                             new Vector2(g_ContentLoader.GET.WhiteDot.Width / 2.0f,
+                                         g_ContentLoader.GET.WhiteDot.Height / 2.0f), 1.0f,
                              SpriteEffects.None, 1.0f);
 
             SpriteBatch.Draw(g_ContentLoader.GET.WhiteDot,
@@ -276,8 +274,8 @@ namespace NORTALOR.RENDERING_2D
                              null,
                              Col,
                              0.0f,
-                             new Vector2((float)g_ContentLoader.GET.WhiteDot.Width / 2.0f,
-                                         (float)g_ContentLoader.GET.WhiteDot.Height / 2.0f), 1.0f,
+                             new Vector2(g_ContentLoader.GET.WhiteDot.Width / 2.0f,
+                                         g_ContentLoader.GET.WhiteDot.Height / 2.0f), 1.0f,
                              SpriteEffects.None, 1.0f);
 
             SpriteBatch.Draw(g_ContentLoader.GET.WhiteDot,
@@ -285,8 +283,8 @@ namespace NORTALOR.RENDERING_2D
                              null,
                              Col,
                              0.0f,
-                             new Vector2((float)g_ContentLoader.GET.WhiteDot.Width / 2.0f,
-                                         (float)g_ContentLoader.GET.WhiteDot.Height / 2.0f), 1.0f,
+                             new Vector2(g_ContentLoader.GET.WhiteDot.Width / 2.0f,
+                                         g_ContentLoader.GET.WhiteDot.Height / 2.0f), 1.0f,
                              SpriteEffects.None, 1.0f);
 
             SpriteBatch.Draw(g_ContentLoader.GET.WhiteDot,
@@ -294,8 +292,8 @@ namespace NORTALOR.RENDERING_2D
                              null,
                              Col,
                              0.0f,
-                             new Vector2((float)g_ContentLoader.GET.WhiteDot.Width / 2.0f,
-                                         (float)g_ContentLoader.GET.WhiteDot.Height / 2.0f), 1.0f,
+                             new Vector2(g_ContentLoader.GET.WhiteDot.Width / 2.0f,
+                                         g_ContentLoader.GET.WhiteDot.Height / 2.0f), 1.0f,
                              SpriteEffects.None, 1.0f);
 
             SpriteBatch.Draw(g_ContentLoader.GET.WhiteDot,
@@ -303,8 +301,8 @@ namespace NORTALOR.RENDERING_2D
                              null,
                              Col,
                              0.0f,
-                             new Vector2((float)g_ContentLoader.GET.WhiteDot.Width / 2.0f,
-                                         (float)g_ContentLoader.GET.WhiteDot.Height / 2.0f), 1.0f,
+                             new Vector2(g_ContentLoader.GET.WhiteDot.Width / 2.0f,
+                                         g_ContentLoader.GET.WhiteDot.Height / 2.0f), 1.0f,
                              SpriteEffects.None, 1.0f);
 
             SpriteBatch.Draw(g_ContentLoader.GET.WhiteDot,
@@ -365,7 +363,7 @@ namespace NORTALOR.RENDERING_2D
                              null,
                              in_Color,
                              in_Rotation,
-                             new Vector2((float)in_Texture.Width / 2.0f, (float)in_Texture.Height / 2.0f),
+                             new Vector2(in_Texture.Width / 2.0f, in_Texture.Height / 2.0f),
                              in_Scale,
                              SpriteEffects.None,
                              1.0f);
@@ -382,7 +380,7 @@ namespace NORTALOR.RENDERING_2D
                              null,
                              in_Color,
                              in_Rotation,
-                             new Vector2((float)in_Texture.Width / 2.0f, (float)in_Texture.Height / 2.0f),
+                             new Vector2(in_Texture.Width / 2.0f, in_Texture.Height / 2.0f),
                              in_Scale,
                              SpriteEffects.None,
                              1.0f);
@@ -901,8 +899,7 @@ namespace NORTALOR.RENDERING_2D
                 return;
 
             var newString = GetFirstLetterCaps(in_Text);
-            var scale = Vector2.One;
-            RenderText(newString, in_Position, scale * in_Scale, 0f, in_Color, Color.Black, SpriteEffects.None, 1f);
+            RenderText(newString, in_Position, in_Scale, 0f, in_Color, Color.Black, SpriteEffects.None, 1f);
         }
 
         /// <summary>
@@ -912,14 +909,8 @@ namespace NORTALOR.RENDERING_2D
         /// </summary>
         public static string GetFirstLetterCaps(string in_Text)
         {
-            var lower = in_Text.ToLower(CultureInfo.InvariantCulture);
-            // This array is replaced by ToCharArray on the next line, so only the copy returned
-            // there is used.
-            var charLower = new char[lower.Length];
-            charLower = lower.ToCharArray();
-            var upper = in_Text.ToUpper(CultureInfo.InvariantCulture);
-            var charUpper = new char[upper.Length];
-            charUpper = upper.ToCharArray();
+            var charLower = in_Text.ToLower(CultureInfo.InvariantCulture).ToCharArray();
+            var charUpper = in_Text.ToUpper(CultureInfo.InvariantCulture).ToCharArray();
             charLower[0] = charUpper[0];
             return new string(charLower);
         }
