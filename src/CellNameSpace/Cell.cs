@@ -185,15 +185,15 @@ namespace CellNameSpace
             RotMulti3 = PeldezaMath.RandomFloat(-1.5f, 1.5f);
         }
 
-        public static void CellCollision(Arbiter in_InArbiter)
+        public static void CellCollision(Arbiter in_Arbiter)
         {
             // Narrow-phase check on top of the broad-phase arbiter: contact counts only when the
             // centres are closer than the sum of the radii. Both sides are squared so no square
             // root is needed.
-            float RadiusA = in_InArbiter.GeometryA.Tag.Radius;
-            float RadiusB = in_InArbiter.GeometryB.Tag.Radius;
-            Vector2 PositionA = in_InArbiter.GeometryA.AABB.Position;
-            Vector2 PositionB = in_InArbiter.GeometryB.AABB.Position;
+            float RadiusA = in_Arbiter.GeometryA.Tag.Radius;
+            float RadiusB = in_Arbiter.GeometryB.Tag.Radius;
+            Vector2 PositionA = in_Arbiter.GeometryA.AABB.Position;
+            Vector2 PositionB = in_Arbiter.GeometryB.AABB.Position;
             float TotalR = RadiusA + RadiusB;
             TotalR *= TotalR;
             float DistSquared = Vector2.DistanceSquared(PositionA, PositionB);
@@ -203,7 +203,7 @@ namespace CellNameSpace
             if (DistSquared > TotalR) return;
 
             //we have collision two of our cells have come into contact
-            MergeCells(in_InArbiter.GeometryA.Tag, in_InArbiter.GeometryB.Tag);
+            MergeCells(in_Arbiter.GeometryA.Tag, in_Arbiter.GeometryB.Tag);
         }
         public static void MergeCells(Cell in_CellA, Cell in_CellB)
         {
@@ -771,26 +771,26 @@ namespace CellNameSpace
             {
                 // The camera is clamped so the view stops at the level edges of plus or minus 1600
                 // by plus or minus 960. The camera position is the negated world position.
-                if (Pos.X + v.X > 1600f)
+                if (Pos.X + v.X > CellManager.LevelBoundsX)
                 {
-                    g_Camera2D.Position.X = -1600f + v.X;
+                    g_Camera2D.Position.X = -CellManager.LevelBoundsX + v.X;
                 }
-                else if (Pos.X - v.X < -1600f)
+                else if (Pos.X - v.X < -CellManager.LevelBoundsX)
                 {
-                    g_Camera2D.Position.X = 1600f - v.X;
+                    g_Camera2D.Position.X = CellManager.LevelBoundsX - v.X;
                 }
                 else
                 {
                     g_Camera2D.Position.X = -Pos.X;
                 }
 
-                if (Pos.Y + v.Y > 960f)
+                if (Pos.Y + v.Y > CellManager.LevelBoundsY)
                 {
-                    g_Camera2D.Position.Y = -960f + v.Y;
+                    g_Camera2D.Position.Y = -CellManager.LevelBoundsY + v.Y;
                 }
-                else if (Pos.Y - v.Y < -960f)
+                else if (Pos.Y - v.Y < -CellManager.LevelBoundsY)
                 {
-                    g_Camera2D.Position.Y = 960f - v.Y;
+                    g_Camera2D.Position.Y = CellManager.LevelBoundsY - v.Y;
                 }
                 else
                 {
@@ -1094,7 +1094,7 @@ namespace CellNameSpace
                             }
                             else if (MyType == CellType.Neg)
                             {
-                                g_Camera2D.RenderSprite(Main.GET.Gravity[(int)(AnimationTime % AnimationFrames)], Bod.Position, RenderRadius * 3.4f, Rotation * RotMulti3, TransNegColor);
+                                g_Camera2D.RenderSprite(Main.GET.Negative[(int)(AnimationTime % AnimationFrames)], Bod.Position, RenderRadius * 3.4f, Rotation * RotMulti3, TransNegColor);
                             }
                             else if (MyType == CellType.Vir)
                             {
@@ -1111,7 +1111,7 @@ namespace CellNameSpace
                             }
                             else if (MyType == CellType.Neg)
                             {
-                                g_Camera2D.RenderSprite(Main.GET.Gravity[(int)(AnimationTime % AnimationFrames)], Bod.Position, RenderRadius * 3.4f, Rotation * RotMulti3, TransNegColor);
+                                g_Camera2D.RenderSprite(Main.GET.Negative[(int)(AnimationTime % AnimationFrames)], Bod.Position, RenderRadius * 3.4f, Rotation * RotMulti3, TransNegColor);
                             }
                             else if (MyType == CellType.Vir)
                             {
@@ -1137,7 +1137,7 @@ namespace CellNameSpace
                         }
                         else if (MyType == CellType.Neg)
                         {
-                            g_Camera2D.RenderSprite(Main.GET.Gravity[(int)(AnimationTime % AnimationFrames)], Bod.Position, RenderRadius * 3.4f, Rotation * RotMulti3, CoreColor);
+                            g_Camera2D.RenderSprite(Main.GET.Negative[(int)(AnimationTime % AnimationFrames)], Bod.Position, RenderRadius * 3.4f, Rotation * RotMulti3, CoreColor);
                         }
                         else if (MyType == CellType.Vir)
                         {
@@ -1153,7 +1153,7 @@ namespace CellNameSpace
                         }
                         else if (MyType == CellType.Neg)
                         {
-                            g_Camera2D.RenderSprite(Main.GET.Gravity[(int)(AnimationTime % AnimationFrames)], Bod.Position, RenderRadius * 3.4f, Rotation * RotMulti3, CoreColor);
+                            g_Camera2D.RenderSprite(Main.GET.Negative[(int)(AnimationTime % AnimationFrames)], Bod.Position, RenderRadius * 3.4f, Rotation * RotMulti3, CoreColor);
                         }
                         else if (MyType == CellType.Vir)
                         {

@@ -107,8 +107,8 @@ namespace CellNameSpace
                 {
                     case BoundryType.Rectangular:
                         {
-                            CellPosition.X = PeldezaMath.RandomFloat(-1600, 1600.0f);
-                            CellPosition.Y = PeldezaMath.RandomFloat(-960, 960.0f);
+                            CellPosition.X = PeldezaMath.RandomFloat(-LevelBoundsX, LevelBoundsX);
+                            CellPosition.Y = PeldezaMath.RandomFloat(-LevelBoundsY, LevelBoundsY);
                             break;
                         }
                     case BoundryType.Circular:
@@ -273,14 +273,12 @@ namespace CellNameSpace
             {
                 return null;
             }
-            Cell NewCell = null;
-            int Index = 0;
-            NewCell = CellPool[0];
+            Cell NewCell = CellPool[0];
             if (NewCell == null)
             {
                 return null;
             }
-            CellPool.RemoveAt(Index);
+            CellPool.RemoveAt(0);
             NewCell.Rebuild(in_Type, in_Radius, in_Position, in_Velocity);
             GameCells.Add(NewCell);
             if (NewCell.MyType == CellType.Grav)
@@ -460,7 +458,7 @@ namespace CellNameSpace
                 SpawnPosition *= -1;
                 double Distance = SpawnPosition.LengthSquared();
                 // Both values are squared lengths, and 2048 matches LevelBoundsRadius.
-                const double PERIMITER = 2048.0 * 2048.0;
+                const double PERIMITER = (double)LevelBoundsRadius * LevelBoundsRadius;
 
 
                 double Force = PeldezaMath.SlowLerp(PERIMITER, Distance);

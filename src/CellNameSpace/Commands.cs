@@ -24,22 +24,22 @@ namespace CellNameSpace
         /// <param name="arguments">Parameters of command</param>
         static public void MassCheck(IDebugCommandHost host, string command, IList<string> arguments)
         {
-            float m_Mass = 0;
+            float mass = 0;
             for (int i = 0; i < CellManager.GET.GameCells.Count; i++)
             {
                 // Neg cells subtract their mass, so the echoed total is a signed balance: a Pos of
                 // 5 and a Neg of 3 report 2, not 8.
                 if (CellManager.GET.GameCells[i].MyType == CellType.Neg)
                 {
-                    m_Mass -= CellManager.GET.GameCells[i].Bod.Mass;
+                    mass -= CellManager.GET.GameCells[i].Bod.Mass;
                 }
                 else
                 {
-                    m_Mass += CellManager.GET.GameCells[i].Bod.Mass;
+                    mass += CellManager.GET.GameCells[i].Bod.Mass;
                 }
             }
 
-            host.Echo("GlobalMass is " + m_Mass);
+            host.Echo("GlobalMass is " + mass);
         }
 
         static public void PlayerMassCheck(IDebugCommandHost host, string command, IList<string> arguments)

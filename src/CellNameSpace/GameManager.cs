@@ -846,7 +846,7 @@ namespace CellNameSpace
             if (PlayerProgress.HasViewedHelp == false)
             {
                 GET.PlayerProgress.HasViewedHelp = true;
-                g_SaveManager.GET.Save(new SaveTask(GET.PlayerProgress.Save1p5), "Save1p5.txt", true);
+                g_SaveManager.GET.Save(new SaveTask(GET.PlayerProgress.Save1p5), FactGame2.Progress.Patch1p5SaveFileName, true);
                 Main.GET.GameplayState = GameMenuState.HELP;
             }
             GC.Collect();
@@ -912,8 +912,8 @@ namespace CellNameSpace
                 deflectionOffset = PeldezaMath.RadianGetOffset(angle, deflectionOffset.Length());
                 // The size is drawn between a third and three times AverageSize. For example, 35
                 // gives 11.67 to 105.
-                float RanomSize = PeldezaMath.RandomFloat(AverageSize / 3, AverageSize * 3);
-                if (CellManager.GET.TryAddCell(CellType.Pos, velDistance.ToVector2() + GravityPos, RanomSize, RanomSize / 10))
+                float RandomSize = PeldezaMath.RandomFloat(AverageSize / 3, AverageSize * 3);
+                if (CellManager.GET.TryAddCell(CellType.Pos, velDistance.ToVector2() + GravityPos, RandomSize, RandomSize / 10))
                 {
 
                     // The velocity is set on the last cell in GameCells, which relies on

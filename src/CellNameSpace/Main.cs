@@ -57,7 +57,7 @@ namespace CellNameSpace
         public Texture2D[] Membrane = new Texture2D[60];
         public Texture2D[] Player = new Texture2D[60];
         public Texture2D[] Positive = new Texture2D[60];
-        public Texture2D[] Gravity = new Texture2D[60];
+        public Texture2D[] Negative = new Texture2D[60];
         public Texture2D[] Virus = new Texture2D[60];
         public Texture2D[] Vitamin = new Texture2D[60];
 
@@ -515,13 +515,13 @@ namespace CellNameSpace
         private void PhoneAndPCLevelSelectGeneration()
         {
             float angle = 0;
-            float raduis = 100;
+            float radius = 100;
             Vector2 pos = Vector2.Zero;
             float scale = .5f;
 
             angle = 0;
             angle += MathHelper.Pi;
-            pos = PeldezaMath.RadianGetOffset(angle, raduis);
+            pos = PeldezaMath.RadianGetOffset(angle, radius);
             Color cTop = new Color(200, 200, 200);
             Color cBottom = new Color(180, 180, 180);
 
@@ -532,14 +532,14 @@ namespace CellNameSpace
 
             angle = MathHelper.TwoPi / 9 * 1;
             angle += MathHelper.Pi;
-            pos = PeldezaMath.RadianGetOffset(angle, raduis);
+            pos = PeldezaMath.RadianGetOffset(angle, radius);
             ViralButtons.Add(new MenuItem(pos + MenuButtons[0].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/2"), PlayInfection2, scale, cTop, cBottom));
             GrowthButtons.Add(new MenuItem(pos + MenuButtons[1].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/2"), PlayGrowth2, scale, cTop, cBottom));
             GravButtons.Add(new MenuItem(pos + MenuButtons[2].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/2"), PlayGravity2, scale, cTop, cBottom));
 
             angle = MathHelper.TwoPi / 9 * 2;
             angle += MathHelper.Pi;
-            pos = PeldezaMath.RadianGetOffset(angle, raduis);
+            pos = PeldezaMath.RadianGetOffset(angle, radius);
             ViralButtons.Add(new MenuItem(pos + MenuButtons[0].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/3"), PlayInfection3, scale, cTop, cBottom));
             GrowthButtons.Add(new MenuItem(pos + MenuButtons[1].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/3"), PlayGrowth3, scale, cTop, cBottom));
             GravButtons.Add(new MenuItem(pos + MenuButtons[2].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/3"), PlayGravity3, scale, cTop, cBottom));
@@ -547,7 +547,7 @@ namespace CellNameSpace
 
             angle = MathHelper.TwoPi / 9 * 3;
             angle += MathHelper.Pi;
-            pos = PeldezaMath.RadianGetOffset(angle, raduis);
+            pos = PeldezaMath.RadianGetOffset(angle, radius);
             ViralButtons.Add(new MenuItem(pos + MenuButtons[0].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/4"), PlayInfection4, scale, cTop, cBottom));
             GrowthButtons.Add(new MenuItem(pos + MenuButtons[1].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/4"), PlayGrowth4, scale, cTop, cBottom));
             GravButtons.Add(new MenuItem(pos + MenuButtons[2].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/4"), PlayGravity4, scale, cTop, cBottom));
@@ -555,7 +555,7 @@ namespace CellNameSpace
 
             angle = MathHelper.TwoPi / 9 * 4;
             angle += MathHelper.Pi;
-            pos = PeldezaMath.RadianGetOffset(angle, raduis);
+            pos = PeldezaMath.RadianGetOffset(angle, radius);
             ViralButtons.Add(new MenuItem(pos + MenuButtons[0].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/5"), PlayInfection5, scale, cTop, cBottom));
             GrowthButtons.Add(new MenuItem(pos + MenuButtons[1].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/5"), PlayGrowth5, scale, cTop, cBottom));
             GravButtons.Add(new MenuItem(pos + MenuButtons[2].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/5"), PlayGravity5, scale, cTop, cBottom));
@@ -563,7 +563,7 @@ namespace CellNameSpace
 
             angle = MathHelper.TwoPi / 9 * 5;
             angle += MathHelper.Pi;
-            pos = PeldezaMath.RadianGetOffset(angle, raduis);
+            pos = PeldezaMath.RadianGetOffset(angle, radius);
             ViralButtons.Add(new MenuItem(pos + MenuButtons[0].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/6"), PlayInfection6, scale, cTop, cBottom));
             GrowthButtons.Add(new MenuItem(pos + MenuButtons[1].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/6"), PlayGrowth6, scale, cTop, cBottom));
             GravButtons.Add(new MenuItem(pos + MenuButtons[2].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/6"), PlayGravity6, scale, cTop, cBottom));
@@ -571,7 +571,7 @@ namespace CellNameSpace
 
             angle = MathHelper.TwoPi / 9 * 6;
             angle += MathHelper.Pi;
-            pos = PeldezaMath.RadianGetOffset(angle, raduis);
+            pos = PeldezaMath.RadianGetOffset(angle, radius);
             ViralButtons.Add(new MenuItem(pos + MenuButtons[0].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/7"), PlayInfection7, scale, cTop, cBottom));
             GrowthButtons.Add(new MenuItem(pos + MenuButtons[1].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/7"), PlayGrowth7, scale, cTop, cBottom));
             GravButtons.Add(new MenuItem(pos + MenuButtons[2].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/7"), PlayGravity7, scale, cTop, cBottom));
@@ -579,7 +579,7 @@ namespace CellNameSpace
 
             angle = MathHelper.TwoPi / 9 * 7;
             angle += MathHelper.Pi;
-            pos = PeldezaMath.RadianGetOffset(angle, raduis);
+            pos = PeldezaMath.RadianGetOffset(angle, radius);
             ViralButtons.Add(new MenuItem(pos + MenuButtons[0].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/8"), PlayInfection8, scale, cTop, cBottom));
             GrowthButtons.Add(new MenuItem(pos + MenuButtons[1].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/8"), PlayGrowth8, scale, cTop, cBottom));
             GravButtons.Add(new MenuItem(pos + MenuButtons[2].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/8"), PlayGravity8, scale, cTop, cBottom));
@@ -587,7 +587,7 @@ namespace CellNameSpace
 
             angle = MathHelper.TwoPi / 9 * 8;
             angle += MathHelper.Pi;
-            pos = PeldezaMath.RadianGetOffset(angle, raduis);
+            pos = PeldezaMath.RadianGetOffset(angle, radius);
             ViralButtons.Add(new MenuItem(pos + MenuButtons[0].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/9"), PlayInfection9, scale, cTop, cBottom));
             GrowthButtons.Add(new MenuItem(pos + MenuButtons[1].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/9"), PlayGrowth9, scale, cTop, cBottom));
             GravButtons.Add(new MenuItem(pos + MenuButtons[2].Pos, g_ContentLoader.GeneralContent.Load<Texture2D>("Main Menu/Numbers/9"), PlayGravity9, scale, cTop, cBottom));
@@ -791,7 +791,7 @@ namespace CellNameSpace
             for (; iThird < 60 && iSprites < 2; iSprites++)
             {
                 Positive[iThird] = g_ContentLoader.GeneralContent.Load<Texture2D>("Cells/Pos/(" + (iThird + 1) + ")");
-                Gravity[iThird] = g_ContentLoader.GeneralContent.Load<Texture2D>("Cells/Neg/(" + (iThird + 1) + ")");
+                Negative[iThird] = g_ContentLoader.GeneralContent.Load<Texture2D>("Cells/Neg/(" + (iThird + 1) + ")");
                 Virus[iThird] = g_ContentLoader.GeneralContent.Load<Texture2D>("Cells/Virus/(" + (iThird + 1) + ")");
                 Vitamin[iThird] = g_ContentLoader.GeneralContent.Load<Texture2D>("Cells/Powerups/(" + (iThird + 1) + ")");
                 iThird++;
@@ -1270,12 +1270,12 @@ namespace CellNameSpace
                 // IsTimeBeingMod is both the slider's alpha and its countdown. A value of 1 shows
                 // the slider fully and fades it out over one second.
                 timeUIColor.A = (byte)(IsTimeBeingMod * 255);
-                float precentSlider = PeldezaMath.Percent(20, TimeScaleMod + 10);
+                float percentSlider = PeldezaMath.Percent(20, TimeScaleMod + 10);
                 float scale = .5f;
                 // The slider moves along 75% of the screen width less its own scaled width. It is
                 // then shifted right by half its scaled width and by 12.5% of the screen, which
                 // centres the track horizontally.
-                Vector2 targetPos = new Vector2(precentSlider * (g_Camera2D.ScreenWidth * .75f - SliderImagePhone.Width * scale), g_Camera2D.ScreenHeight * .85f);
+                Vector2 targetPos = new Vector2(percentSlider * (g_Camera2D.ScreenWidth * .75f - SliderImagePhone.Width * scale), g_Camera2D.ScreenHeight * .85f);
 
                 targetPos.X += this.SliderImagePhone.Width * (scale * .5f);
                 targetPos.X += g_Camera2D.ScreenWidth * .125f;
@@ -1291,7 +1291,7 @@ namespace CellNameSpace
 
         private void RenderMainMenu(GameTime in_GameTime)
         {
-            if (GameplayState == 0)
+            if (GameplayState == GameMenuState.MAIN)
                 PeldezaMath.TweenTowards(ref this.MainMenuFade, 1, ScreenFadeSpeed * in_GameTime.GetElapsedSeconds());
             else
                 PeldezaMath.TweenTowards(ref this.MainMenuFade, 0, ScreenFadeSpeed * in_GameTime.GetElapsedSeconds());
@@ -1312,11 +1312,11 @@ namespace CellNameSpace
             float intensity = 1.0f;
 
             //Render the highlight
-            Color hightlightColor = new Color(1f, 1f, 1f, this.MainMenuFade);
+            Color highlightColor = new Color(1f, 1f, 1f, this.MainMenuFade);
             if (MainMenuINDEX < 4)
             {
                 g_Camera2D.RenderSprite(SelectHighlight, MenuButtons[MainMenuINDEX].Pos,
-                    MenuButtons[MainMenuINDEX].Scale / selectScaleThingy, 0, hightlightColor);
+                    MenuButtons[MainMenuINDEX].Scale / selectScaleThingy, 0, highlightColor);
 
                 if (MainMenuINDEX == 3)
                     ParticleManager.GET.AddParticle(ParticleType.GoldGlitter, MenuButtons[MainMenuINDEX].Pos + PeldezaMath.RandomVector(-10, 10),
@@ -1330,14 +1330,14 @@ namespace CellNameSpace
                 if (g_Constants.GetIsTrial)
                 {
                     g_Camera2D.RenderSprite(SelectHighlight, BuyButton.Pos,
-                        BuyButton.Scale * 2 / selectScaleThingy, 0, hightlightColor);
+                        BuyButton.Scale * 2 / selectScaleThingy, 0, highlightColor);
                     ParticleManager.GET.AddParticle(ParticleType.GoldGlitter, BuyButton.Pos + PeldezaMath.RandomVector(-12.5f, 12.5f),
                         PeldezaMath.RandomVector(-2, 2), intensity);
                 }
                 else
                 {
                     g_Camera2D.RenderSprite(SelectHighlight, AboutButton.Pos,
-                        AboutButton.Scale / selectScaleThingy, 0, hightlightColor);
+                        AboutButton.Scale / selectScaleThingy, 0, highlightColor);
                     ParticleManager.GET.AddParticle(ParticleType.GoldGlitter, AboutButton.Pos + PeldezaMath.RandomVector(-12.5f, 12.5f),
                         PeldezaMath.RandomVector(-2, 2), intensity);
                 }
@@ -1345,7 +1345,7 @@ namespace CellNameSpace
             else if (MainMenuINDEX == 5)
             {
                 g_Camera2D.RenderSprite(SelectHighlight, MenuButtons[(MenuButtons.Count - 1)].Pos,
-                    MenuButtons[(MenuButtons.Count - 1)].Scale / selectScaleThingy, 0, hightlightColor);
+                    MenuButtons[(MenuButtons.Count - 1)].Scale / selectScaleThingy, 0, highlightColor);
                 ParticleManager.GET.AddParticle(ParticleType.GoldGlitter, MenuButtons[(MenuButtons.Count - 1)].Pos + PeldezaMath.RandomVector(-10, 10),
                     PeldezaMath.RandomVector(-2, 2), intensity);
             }
@@ -2009,7 +2009,7 @@ namespace CellNameSpace
             g_Camera2D.RenderSpriteRect(LB, new Rectangle(0, (int)(.3625f * g_Camera2D.ScreenHeight), (int)g_Camera2D.ScreenWidth, (int)(.208f * g_Camera2D.ScreenHeight)), 0f, new Color(1f, 1f, 1f, 1f));
             // The notch slides from X = 0 toward 0.75 × screen width in proportion to
             // ContentLoadPoint / 50. At step 25 of 50 it sits at 480 on a 1280-wide screen.
-            g_Camera2D.RenderSpriteRect(LN, new Rectangle((int)MathHelper.Lerp(0, .75f * g_Camera2D.ScreenWidth, (float)ContentLoadPoint / (float)MaxContentLoad), (int)280, (int)200, (int)120), 0f, new Color(1f, 1f, 1f, 1f));
+            g_Camera2D.RenderSpriteRect(LN, new Rectangle((int)MathHelper.Lerp(0, .75f * g_Camera2D.ScreenWidth, (float)ContentLoadPoint / MaxContentLoad), 280, 200, 120), 0f, new Color(1f, 1f, 1f, 1f));
 
             g_Camera2D.RenderTextCentered("CELL", new Vector2(.5f, .3125f) * g_Camera2D.ScreenSize, 2f, new Color(1f, 1f, 1f, 1f));
             g_Camera2D.RenderText("Version 1.5.2", new Vector2(.05f, .07f) * g_Camera2D.ScreenSize, .5f, new Color(1f, 1f, 1f, 1f));
@@ -2050,7 +2050,7 @@ namespace CellNameSpace
                     // Both files must load for play to start. The older "Save1p5.txt" file is read
                     // first, then the current one. If either fails, all three flags are cleared so
                     // the player is asked to choose storage again.
-                    if (g_SaveManager.GET.Load(GameManager.GET.PlayerProgress.Load1p5, "Save1p5.txt", false) && g_SaveManager.GET.Load(GameManager.GET.PlayerProgress.Load, FactGame2.Progress.XboxSaveFileName(), false))
+                    if (g_SaveManager.GET.Load(GameManager.GET.PlayerProgress.Load1p5, FactGame2.Progress.Patch1p5SaveFileName, false) && g_SaveManager.GET.Load(GameManager.GET.PlayerProgress.Load, FactGame2.Progress.XboxSaveFileName(), false))
                     {
                         //we have loaded, start game
                         HasLoaded = true;
@@ -2105,8 +2105,8 @@ namespace CellNameSpace
                 }
 
                 // The pad state is read again for the chosen controlling player.
-                PrevA = GamePad.GetState(g_Constants.GET.ControllingPlayer).Buttons.Start;
-                PrevStart = GamePad.GetState(g_Constants.GET.ControllingPlayer).Buttons.A;
+                PrevStart = GamePad.GetState(g_Constants.GET.ControllingPlayer).Buttons.Start;
+                PrevA = GamePad.GetState(g_Constants.GET.ControllingPlayer).Buttons.A;
             }
             else
             {

@@ -128,7 +128,7 @@ namespace CellNameSpace
             if (CoreScale != 0)
                 g_Camera2D.RenderSprite(Main.GET.Membrane[(int)(MembraneAnimationTime % MembraneAnimationFrames)], Pos, Scale * CoreScale, Rot, RenderColor);
 
-            g_Camera2D.RenderSprite(Sprite, Pos, Scale * ScaleModder, 0, new Color(RenderColor.R, RenderColor.G, RenderColor.B, RenderColor.A));
+            g_Camera2D.RenderSprite(Sprite, Pos, Scale * ScaleModder, 0, RenderColor);
 
             // The rotation magnitude grows 0.3 rad per second in the direction of the sign.
             if (Rot < 0)
@@ -209,7 +209,7 @@ namespace CellNameSpace
             if (in_UseAlternateSprite)
                 g_Camera2D.RenderSprite(CellManager.GET.NumberAlternateSprite, Pos, Scale * ScaleModder, 0, new Color(RenderColor.R, RenderColor.G, RenderColor.B, RenderColor.A / 3));
             else
-                g_Camera2D.RenderSprite(Sprite, Pos, Scale * ScaleModder, 0, new Color(RenderColor.R, RenderColor.G, RenderColor.B, RenderColor.A / 1));
+                g_Camera2D.RenderSprite(Sprite, Pos, Scale * ScaleModder, 0, RenderColor);
 
             if (Rot < 0)
                 Rot -= in_GameTime.GetElapsedSeconds() * 0.3f;

@@ -124,7 +124,7 @@ namespace CellNameSpace
                     WallHighlights[i].Rot = MathHelper.PiOver4 / 2.0f * i;
                     // Each highlight sits 2048 units out from the origin in the direction of its
                     // own rotation.
-                    WallHighlights[i].Pos = PeldezaMath.RadianGetOffset(WallHighlights[i].Rot, 2048.0f);
+                    WallHighlights[i].Pos = PeldezaMath.RadianGetOffset(WallHighlights[i].Rot, CellManager.LevelBoundsRadius);
                 }
             }
 
@@ -158,11 +158,11 @@ namespace CellNameSpace
             Vector2 Position = Vector2.Zero;
             // Positions fall inside the same ±1600 by ±960 rectangle that DrawBounds uses for the
             // walls.
-            Position.X = PeldezaMath.RandomFloat(-1600.0f, 1600.0f);
-            Position.Y = PeldezaMath.RandomFloat(-960.0f, 960.0f);
+            Position.X = PeldezaMath.RandomFloat(-CellManager.LevelBoundsX, CellManager.LevelBoundsX);
+            Position.Y = PeldezaMath.RandomFloat(-CellManager.LevelBoundsY, CellManager.LevelBoundsY);
 
             //Initialize the detail with new parameters
-            pDetail.Reset((BackgroundDetailType)PeldezaMath.Rand.Next(0,3), 
+            pDetail.Reset((BackgroundDetailType)PeldezaMath.Rand.Next(0, (int)BackgroundDetailType.MAX_TYPES), 
                 Position,
                 PeldezaMath.RandomFloat(MinBackgroundLifespan, MaxBackgroundLifespan));
 
@@ -264,36 +264,36 @@ namespace CellNameSpace
             {
                 case BoundryType.Rectangular:
                     Rectangle rec;
-                    Color Red_Border_Color = Color.White;
+                    Color BorderColor = Color.White;
 
                     // Each wall spans one side of the 3200 by 1920 field centred on the origin.
                     // The rectangle's origin is a corner, and the rotation turns the strip to face
                     // inward, so here the top wall starts at the right corner and is rotated by
                     // pi.
                     rec = new Rectangle(1600, -960, 3200, CellWallSquare.Height);
-                    g_Camera2D.RenderSpriteRect(CellWallSquare, rec, MathHelper.Pi, Red_Border_Color);
+                    g_Camera2D.RenderSpriteRect(CellWallSquare, rec, MathHelper.Pi, BorderColor);
 
                     rec = new Rectangle(-1600, 960, 3200, CellWallSquare.Height);
-                    g_Camera2D.RenderSpriteRect(CellWallSquare, rec, 0, Red_Border_Color);
+                    g_Camera2D.RenderSpriteRect(CellWallSquare, rec, 0, BorderColor);
 
                     rec = new Rectangle(-1600, -960, 1920, CellWallSquare.Height);
-                    g_Camera2D.RenderSpriteRect(CellWallSquare, rec, MathHelper.PiOver2, Red_Border_Color);
+                    g_Camera2D.RenderSpriteRect(CellWallSquare, rec, MathHelper.PiOver2, BorderColor);
 
                     rec = new Rectangle(1600, 960, 1920, CellWallSquare.Height);
-                    g_Camera2D.RenderSpriteRect(CellWallSquare, rec, -MathHelper.PiOver2, Red_Border_Color);
+                    g_Camera2D.RenderSpriteRect(CellWallSquare, rec, -MathHelper.PiOver2, BorderColor);
 
                     //Draw corners
                     rec = new Rectangle(1600, -(960 + CellWallSquare.Height), CellWallSquare.Height, CellWallSquare.Height);
-                    g_Camera2D.RenderSpriteRect(CornerHighlight, rec, 0, Red_Border_Color);
+                    g_Camera2D.RenderSpriteRect(CornerHighlight, rec, 0, BorderColor);
 
                     rec = new Rectangle(1600 + CellWallSquare.Height, 960, CellWallSquare.Height, CellWallSquare.Height);
-                    g_Camera2D.RenderSpriteRect(CornerHighlight, rec, MathHelper.PiOver2, Red_Border_Color);
+                    g_Camera2D.RenderSpriteRect(CornerHighlight, rec, MathHelper.PiOver2, BorderColor);
 
                     rec = new Rectangle(-1600 - CellWallSquare.Height, -960, CellWallSquare.Height, CellWallSquare.Height);
-                    g_Camera2D.RenderSpriteRect(CornerHighlight, rec, -MathHelper.PiOver2, Red_Border_Color);
+                    g_Camera2D.RenderSpriteRect(CornerHighlight, rec, -MathHelper.PiOver2, BorderColor);
 
                     rec = new Rectangle(-1600, 960 + CellWallSquare.Height, CellWallSquare.Height, CellWallSquare.Height);
-                    g_Camera2D.RenderSpriteRect(CornerHighlight, rec, -MathHelper.Pi, Red_Border_Color);
+                    g_Camera2D.RenderSpriteRect(CornerHighlight, rec, -MathHelper.Pi, BorderColor);
 
                     break;
                 // A circular field draws no wall texture here; only the highlights below outline
