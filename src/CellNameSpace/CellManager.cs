@@ -457,7 +457,7 @@ namespace CellNameSpace
                 // Negating points the vector from the spawn point toward the origin.
                 SpawnPosition *= -1;
                 double Distance = SpawnPosition.LengthSquared();
-                // Both values are squared lengths, and 2048 matches LevelBoundsRadius.
+                // Both values are squared lengths.
                 const double PERIMITER = (double)LevelBoundsRadius * LevelBoundsRadius;
 
 
